@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class PolicePrefatHit : MonoBehaviour
+{
+	private GameObject FollowObject;
+
+	public PolicePrefatHit()
+	{
+	}
+
+	private void Start()
+	{
+	}
+
+	private void Update()
+	{
+	}
+
+	/// <summary>
+	/// Starts the chase toward whatever hit this object; hits from the player never start it.
+	/// </summary>
+	public void StartHit(GameObject followObj)
+	{
+		if (followObj.tag != "Player")
+		{
+			GetComponent<NavAgentMove>().FollowObject = followObj;
+			GetComponent<NavAgentMove>().enabled = true;
+		}
+	}
+}
