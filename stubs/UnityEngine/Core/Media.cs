@@ -29,6 +29,8 @@ namespace UnityEngine
 	public class LineRenderer : Renderer
 	{
 		public Vector3[] positions = new Vector3[0];
+		public float startWidth, endWidth;
+		public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
 		public void SetVertexCount(int count) { Array.Resize(ref positions, count); }
 		public int positionCount { get { return positions.Length; } set { SetVertexCount(value); } }
 		public void SetPosition(int index, Vector3 position) { positions[index] = position; }
@@ -51,6 +53,7 @@ namespace UnityEngine
 	{
 		public static Color color = Color.white;
 		public static int depth;
+		public static void Label(Rect position, string text) { }
 		public static void DrawTexture(Rect position, Texture image) { Host.GuiDraws.Add((position, image)); }
 		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { DrawTexture(position, image); }
 		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend) { DrawTexture(position, image); }
