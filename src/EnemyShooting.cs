@@ -81,9 +81,9 @@ public class EnemyShooting : MonoBehaviour {
 		if (attacked && GetComponent<ArmedEnemyShootingPoint> ()) {
 			GetComponent<ArmedEnemyShootingPoint> ().enabled = true;
 		}
-		// The Health component is the source of truth: this overwrites the local value each frame,
+		// The HealthManager is the source of truth: this overwrites the local value each frame,
 		// including what ApplyDamage subtracted.
-		health = GetComponent<Health>().health;
+		health = GetComponent<HealthManager>().health;
 		if (CheckTarget()&& !die){
 			if (!GetComponent<Animator> ().GetBool ("run")) {
 				// Fire cycle of about 2.3 s: Shoot runs while time is positive, then one frame
@@ -135,7 +135,7 @@ public class EnemyShooting : MonoBehaviour {
 	}
 	
 	//hit the player when in range line of sight is clear
-	void Shoot ()
+	public void Shoot ()
 	{
 		Vector3 targetDir = target.position - transform.position;
 		// The ray starts at origin, but its direction is measured from this body, so it runs

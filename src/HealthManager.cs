@@ -13,4 +13,11 @@ public class HealthManager : MonoBehaviour {
     void Update()
     {
     }
+
+	// The weapons' hit lowers health and goes on to EnemyShooting as its ApplyDamage.
+	public void ReceiveDamage(TPSA_Damage dmg)
+	{
+		health -= Mathf.RoundToInt(dmg.Damage);
+		SendMessage("ApplyDamage", dmg.Damage, SendMessageOptions.DontRequireReceiver);
+	}
 }

@@ -39,6 +39,12 @@ public class PlayerHealth : MonoBehaviour {
     ScreenBlood.SetActive(false);
   }
 
+  // EnemyShooting's hits arrive as ApplyDamage.
+  void ApplyDamage(float Damage)
+  {
+    TakeDamage(Damage);
+  }
+
   public void TakeDamage(float Damage)
   {
     print("Player TakeDamage() Called! ");

@@ -68,7 +68,7 @@ public class ScriptManager : MonoBehaviour
     {
         // The saved level is 1-based. levels, spawnPoints and Objectives are indexed with level -
         // 1.
-        level = PlayerPrefs.GetInt("level", 1);
+        level = PlayerPrefs.GetInt("CurrentLevel", 1);
         // Saved values of 6 or more are shifted down by one, so saved 5 and 6 both load level 5,
         // and saved 9 loads level 8.
         if (level >= 6)
@@ -336,9 +336,9 @@ public class ScriptManager : MonoBehaviour
     {
         // Unlocks the next level only when the raw saved level equals the highest unlocked one,
         // capped at 10.
-        if (PlayerPrefs.GetInt("UnLockedLevel", 1) == PlayerPrefs.GetInt("level", 1) && PlayerPrefs.GetInt("UnLockedLevel", 1) < 10)
+        if (PlayerPrefs.GetInt("UnlockedLevel", 1) == PlayerPrefs.GetInt("CurrentLevel", 1) && PlayerPrefs.GetInt("UnlockedLevel", 1) < 10)
         {
-            PlayerPrefs.SetInt("UnLockedLevel", PlayerPrefs.GetInt("UnLockedLevel", 1) + 1);
+            PlayerPrefs.SetInt("UnlockedLevel", PlayerPrefs.GetInt("UnlockedLevel", 1) + 1);
         }
         mainCam.GetComponent<AudioListener>().enabled = false;
         DisableShootingSound(false);

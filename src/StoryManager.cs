@@ -15,6 +15,18 @@ public class StoryManager : MonoBehaviour
     public GameObject SToryObject;
     public HintManager HM;
 
+    // The player reaching the story point (the level's SPoint, which carries this) starts the
+    // story at its first line, without control until it ends.
+    void OnTriggerEnter(Collider col)
+    {
+        if (col.tag == "MyPlayer" && !GM.StoryDone)
+        {
+            GM.HERO[1].GetComponent<TPSA_PlayerController>().CanControll = false;
+            GM.TPSCam.GetComponent<TPSA_PlayerCamera>().CanControll = false;
+            StartCoroutine(SetStory());
+        }
+    }
+
     public void DialogueOkButton()
     {
         print("Ok Button Pressed!");

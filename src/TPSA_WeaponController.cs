@@ -105,6 +105,7 @@ public class TPSA_WeaponController : MonoBehaviour
         if (CurrentSelectedWeapon != null)
         {
             // If you add a new item, transfer to this new item the remaining qtd.
+            inventoryItem = PController.PInventory.GetIInventoryItemByType(TPSA_Object.Type.BulletBox, CurrentSelectedWeapon.WeaponId);
             if (inventoryItem != null)
                 CurrentSelectedWeapon.BulletBoxCount = inventoryItem.Qtd;
             else

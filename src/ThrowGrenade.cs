@@ -26,7 +26,7 @@ public class ThrowGrenade : MonoBehaviour {
 
 	void Throw(){
 		//instantiate health component
-		Health _health = target.GetComponent<Health>();
+		HealthManager _health = target.GetComponent<HealthManager>();
 
 		// While not running, the enemy faces the target and keeps the throw animation on; running
 		// cancels it.

@@ -82,7 +82,7 @@ namespace CompleteProject
 			// The shot fires 1.8 s later, and only if the player is still in range then.
 			yield return new WaitForSeconds (1.8f);
 			if (playerInRange) {
-				EnemyShoots.EnemyShoot ();
+				EnemyShoots.Shoot ();
 			}
 		}
 		IEnumerator MyFixedUpdate ()

@@ -1,0 +1,50 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// A fired grenade or rocket. The weapon controller sets DamageInformation and pushes
+/// SelfRigidBody; the first thing it hits, other than the player who fired it, receives the damage
+/// as "ReceiveDamage", and the object is then removed.
+/// </summary>
+public class TPSA_PhysicsFireObject : MonoBehaviour {
+
+	public Rigidbody SelfRigidBody;
+	public TPSA_Damage DamageInformation;
+
+	private bool hasHit;
+
+	void Awake()
+	{
+		if (SelfRigidBody == null)
+		{
+			SelfRigidBody = GetComponent<Rigidbody>();
+		}
+	}
+
+	void OnCollisionEnter(Collision collision)
+	{
+		Hit(collision.collider);
+	}
+
+	void Hit(Collider other)
+	{
+		if (hasHit || other == null || DamageInformation == null)
+		{
+			return;
+		}
+
+		if (other.GetComponentInParent<TPSA_PlayerController>() != null)
+		{
+			return;
+		}
+
+		hasHit = true;
+
+		// The damage now names what was hit and the way the object came to it.
+		DamageInformation.collider = other;
+		DamageInformation.ray = new Ray(transform.position, (other.transform.position - transform.position).normalized);
+		other.SendMessageUpwards("ReceiveDamage", DamageInformation, SendMessageOptions.DontRequireReceiver);
+
+		Destroy(gameObject);
+	}
+}
