@@ -65,7 +65,7 @@ public class EnemyBaseFight : MonoBehaviour
 			Debug.DrawRay (Origin.position, forward);
 			// inRange is true only when the ray from Origin hits the player first; anything in
 			// between blocks firing.
-			if (hit.transform.tag == "MyPlayer") {
+			if (hit.transform.tag == "Player") {
 				inRange = true;
 			} else {
 				inRange = false;

@@ -9,7 +9,7 @@ public class EnemyVision : MonoBehaviour {
 	}
 
 	void OnTriggerEnter(Collider col){
-		if(col.gameObject.tag == "MyPlayer"){
+		if(col.gameObject.tag == "Player"){
 
 			if(transform.root.GetComponent<NavAgentMove>()){
 				transform.root.GetComponent<NavAgentMove>().FollowObject = col.gameObject;

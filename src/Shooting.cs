@@ -59,7 +59,7 @@ public class Shooting : MonoBehaviour
         if (Physics.Raycast(origpos, targetDir, out hit, shootingRange))
         {
             print("Hit Transform name " + hit.transform.name);
-            if (hit.transform.CompareTag("MyPlayer") && !die)
+            if (hit.transform.CompareTag("Player") && !die)
             {
 
                 StartShooting(targetDir);

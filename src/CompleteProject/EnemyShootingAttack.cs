@@ -25,7 +25,7 @@ namespace CompleteProject
 		void Awake ()
 		{
 
-			player = GameObject.FindGameObjectWithTag ("MyPlayer"); 
+			player = GameObject.FindGameObjectWithTag ("Player"); 
 			playerHealth = player.GetComponent<PlayerHealth>();
 
 			anim = transform.root.GetComponent<Animator>();
@@ -49,7 +49,7 @@ namespace CompleteProject
 		{
 			print ("Trigger Enter tag : " + other.tag);
 			// If the entering collider is the player...
-			if(other.gameObject.tag=="MyPlayer" && playerHealth.CurrentHealth>-3 )
+			if(other.gameObject.tag=="Player" && playerHealth.CurrentHealth>-3 )
 			{
 				print ("Player in Range!");
 				anim.SetFloat ("AxisY",0f);
@@ -65,7 +65,7 @@ namespace CompleteProject
 		void OnTriggerExit (Collider other)
 		{
 			// If the exiting collider is the player...
-			if(other.gameObject.tag=="MyPlayer")
+			if(other.gameObject.tag=="Player")
 			{
 				print ("Player not in Range!");
 				anim.SetBool ("Pistol", false);
