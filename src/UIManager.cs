@@ -13,33 +13,21 @@ public class UIManager : MonoBehaviour {
 	public GameObject LevelSuccessPanel;
 	public bool PauseFlag;
 
-	// Once fail or success is shown, the other one is not shown any more.
-	private bool levelOver;
-
 	public void TurnOnOffCanvas(bool isOn){
-		if(ControlsCanvas)
-		{
-			ControlsCanvas.SetActive(isOn);
-		}
+		ControlsCanvas.SetActive(isOn);
 	}
 
 	public void PauseBtnPressed(){
 		PauseFlag = true;
 		Time.timeScale = 0;
-		if(PausePanel)
-		{
-			PausePanel.SetActive(true);
-		}
+		PausePanel.SetActive(true);
 		TurnOnOffCanvas(false);
 	}
 
 	public void ResumeBtnPressed(){
 		PauseFlag = false;
 		Time.timeScale = 1;
-		if(PausePanel)
-		{
-			PausePanel.SetActive(false);
-		}
+		PausePanel.SetActive(false);
 		TurnOnOffCanvas(true);
 	}
 
@@ -53,16 +41,8 @@ public class UIManager : MonoBehaviour {
 	}
 
 	public void ShowLevelFail(){
-		if(levelOver)
-		{
-			return;
-		}
-		levelOver = true;
 		TurnOnOffCanvas(false);
-		if(LevelFailPanel)
-		{
-			LevelFailPanel.SetActive(true);
-		}
+		LevelFailPanel.SetActive(true);
 		print ("Level Failed");
 	}
 
@@ -71,16 +51,8 @@ public class UIManager : MonoBehaviour {
 	/// the level menu reads "UnlockedLevel".
 	/// </summary>
 	public void ShowLevelSuccess(){
-		if(levelOver)
-		{
-			return;
-		}
-		levelOver = true;
 		TurnOnOffCanvas(false);
-		if(LevelSuccessPanel)
-		{
-			LevelSuccessPanel.SetActive(true);
-		}
+		LevelSuccessPanel.SetActive(true);
 		int CurrentLevel = PlayerPrefs.GetInt("CurrentLevel", 1);
 		int nextLevel = Mathf.Min(CurrentLevel + 1, 10);
 		if(nextLevel > PlayerPrefs.GetInt("UnlockedLevel", 1))
