@@ -69,7 +69,7 @@ public class TPSA_PlayerCamera : MonoBehaviour {
 	/// </summary>
 	void LateUpdate()
 	{
-		if (!CanControll || LookAt == null || MCamera == null)
+		if (!CanControll)
 		{
 			return;
 		}
@@ -98,11 +98,6 @@ public class TPSA_PlayerCamera : MonoBehaviour {
 	/// </summary>
 	void UpdateAimTarget(Vector3 pivot)
 	{
-		if (AimTarget == null)
-		{
-			return;
-		}
-
 		Vector3 forward = MCamera.forward;
 		RaycastHit hit;
 
