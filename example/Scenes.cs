@@ -337,8 +337,8 @@ public static class Scenes
 		GameObject playerBody = Make("PlayerBody", player, 0f, 0f, 0f, "MyPlayer");
 		CapsuleCollider bodyTrigger = Trigger<CapsuleCollider>(playerBody);
 		bodyTrigger.center = new Vector3(0f, 1f, 0f);
-		bodyTrigger.height = 2f;
-		bodyTrigger.radius = 0.5f;
+		bodyTrigger.height = 1.8f;
+		bodyTrigger.radius = 0.3f;   // inside the body's capsule, so a ray at the hero meets the body first
 		GameObject heroRender = Make("HeroRender", player);
 		heroRender.AddComponent<MeshRenderer>();
 		TPSA_IKArmSolver leftArm = Make("LeftArmIK", player, -0.3f, 1.4f, 0f).AddComponent<TPSA_IKArmSolver>();
