@@ -98,9 +98,9 @@ public class MyGameManager : MonoBehaviour {
       HERO[i].SetActive(isActive);
     }
 
-	  // Snaps the hero to the level StartPoint only when no car is assigned. StartPoint must
+	  // Snaps the hero to the level StartPoint only when no car is driven. StartPoint must
 	  // already be set by GetStartPoints, which is why Start calls it first.
-	  if (isActive == true && CurrentCar == null) 
+	  if (isActive == true && !CarActivated) 
 	  {  // when car is not active
 		  HERO [1].transform.position = StartPoint.transform.position;
 		  HERO [1].transform.rotation = StartPoint.transform.rotation;
@@ -398,7 +398,7 @@ public void ActivatePoliceCar() {
     IEnumerator SetMskPlayer()
     {
         yield return new WaitForSeconds(2.0f);
-        if (HERO[1].activeInHierarchy == true)
+        if (HERO[2].activeInHierarchy == true)
         {
             ActivateMSKBike(true);
 			MSKActivated = true;
