@@ -768,8 +768,8 @@ public class TPSA_PlayerController : MonoBehaviour
                 if (lastShootTime < Time.time)
                 {
                     lastShootTime = Time.time + PWController.CurrentSelectedWeapon.ShootTimeout;
-                    PWController.WhileShooting();
                     IsShooting = true;
+                    PWController.WhileShooting();
                 }
             }
             else
