@@ -234,6 +234,39 @@ public class EnemyJobsTests
 		Assert.True(Scenes.LevelFailPanel.activeSelf);
 	}
 
+	// The hero's fist (PlayerAI) while the hero's swing is on (IsHittingScript on the hero, its Attack1 as the attack clip sets it).
+	[Fact]
+	public void Job10_FistHurtsAnEnemyOncePerContactWhileSwinging()
+	{
+		MyEnemyAI e = Enemies(3)[0];
+		Host.Build(() =>
+		{
+			Hero.AddComponent<IsHittingScript>();
+			GameObject fist = Obj("Fist", Hero, 0f, 1f, 0.8f);
+			SphereCollider c = fist.AddComponent<SphereCollider>();
+			c.isTrigger = true;
+			c.radius = 0.3f;
+			fist.AddComponent<PlayerAI>();
+		});
+		Scenes.WeaponController.SelectWeaponByIndex(0);
+		Host.SetButton("Fire1", true);
+		Hero.GetComponent<Animator>().SetBool("Attack1", true);
+		Host.Frame();
+		Vector3 p = Hero.transform.position;
+		e.transform.position = p + new Vector3(0f, 0f, 1.2f);
+		Host.Run(0.5f);
+		Assert.Equal(80f, e.CurrentHealth);
+		Assert.Equal(1, Count("BloodSplash(Clone)"));
+		Assert.True(Scenes.ParticleList.HitSound.isPlaying);
+		e.transform.position = p + new Vector3(0f, 0f, 8f);
+		Host.Run(0.1f);
+		e.transform.position = p + new Vector3(0f, 0f, 1.2f);
+		Host.Run(0.1f);
+		Assert.Equal(60f, e.CurrentHealth);
+		Host.Run(3f);
+		Assert.Equal(0, Count("BloodSplash(Clone)"));
+	}
+
 	// ---------------------------------------------------------------- 11 Spawns and level objectives
 
 	[Fact]
