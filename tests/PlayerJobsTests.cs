@@ -146,9 +146,9 @@ public class PlayerJobsTests
 	}
 
 	[Theory]
-	[InlineData(1, 0, LightShadows.None, 0, false)]
-	[InlineData(2, 2, LightShadows.Hard, 2, false)]
-	public void Job2_LevelBranchesForWeaponBikeMarkerStoryAndQuality(int level, int quality, LightShadows shadows, int weapon, bool storyDone)
+	[InlineData(1, 0, LightShadows.None, 0)]
+	[InlineData(2, 2, LightShadows.Hard, 2)]
+	public void Job2_LevelBranchesForWeaponBikeMarkerStoryAndQuality(int level, int quality, LightShadows shadows, int weapon)
 	{
 		World.Fresh();
 		PlayerPrefs.SetInt("CurrentLevel", level);

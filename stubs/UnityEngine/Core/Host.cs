@@ -9,7 +9,7 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		public static float time, deltaTime, unscaledTime, unscaledDeltaTime, realtimeSinceStartup, timeSinceLevelLoad;
+		public static float time, deltaTime, unscaledTime, realtimeSinceStartup, timeSinceLevelLoad;
 		public static float fixedDeltaTime = 0.02f, timeScale = 1f;
 		public static int frameCount;
 	}
@@ -28,8 +28,6 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
-		internal IEnumerator routine;
-		internal string methodName;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal object waitingOn;
 		internal float resumeAt;
@@ -78,7 +76,7 @@ namespace UnityEngine
 			held.Clear(); taps.Clear(); down.Clear(); frameTaps.Clear(); wasHeld.Clear(); axes.Clear(); GuiDraws.Clear();
 			pendingScene = null; building = false; fixedTime = 0;
 			MousePosition = Vector3.zero;
-			Time.time = Time.deltaTime = Time.unscaledTime = Time.unscaledDeltaTime = Time.realtimeSinceStartup = Time.timeSinceLevelLoad = 0;
+			Time.time = Time.deltaTime = Time.unscaledTime = Time.realtimeSinceStartup = Time.timeSinceLevelLoad = 0;
 			Time.timeScale = 1f; Time.fixedDeltaTime = 0.02f; Time.frameCount = 0;
 		}
 
@@ -112,7 +110,6 @@ namespace UnityEngine
 		public static void Frame(float dt = 1f / 60f)
 		{
 			Time.frameCount++;
-			Time.unscaledDeltaTime = dt;
 			Time.deltaTime = dt * Time.timeScale;
 			Time.time += Time.deltaTime;
 			Time.timeSinceLevelLoad += Time.deltaTime;
@@ -254,7 +251,7 @@ namespace UnityEngine
 			try
 			{
 				object result = m.Invoke(mb, args);
-				if (result is IEnumerator routine) StartCoroutine(mb, routine, name);
+				if (result is IEnumerator routine) StartCoroutine(mb, routine);
 			}
 			catch (TargetInvocationException e)
 			{
@@ -263,9 +260,9 @@ namespace UnityEngine
 			return true;
 		}
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
-			var c = new Coroutine { owner = owner, routine = routine, methodName = methodName };
+			var c = new Coroutine { owner = owner };
 			c.stack.Push(routine);
 			coroutines.Add(c);
 			Step(c);

@@ -19,8 +19,6 @@ namespace UnityEngine
             return names;
         }
 
-        public int value { get => m_Mask; set => m_Mask = value; }
-
         public static implicit operator int(LayerMask mask) => mask.m_Mask;
         public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
 
@@ -31,25 +29,6 @@ namespace UnityEngine
             for (int i = 0; i < layerNames.Length && i < 32; i++)
                 if (layerNames[i] == layerName) return i;
             return -1;
-        }
-
-        // "" when the layer has no name.
-        public static string LayerToName(int layer)
-        {
-            if (layerNames == null || layer < 0 || layer >= layerNames.Length || layer >= 32) return "";
-            return layerNames[layer] ?? "";
-        }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            if (layerNames == null) return 0;
-            int mask = 0;
-            foreach (string name in layerNames)
-            {
-                int layer = NameToLayer(name);
-                if (layer != -1) mask |= 1 << layer;
-            }
-            return mask;
         }
     }
 }

@@ -6,13 +6,11 @@ namespace UnityEngine
     public static class Random
     {
         static uint s0, s1, s2, s3;
-        static int currentSeed;
 
         static Random() { InitState(Environment.TickCount); }
 
         public static void InitState(int seed)
         {
-            currentSeed = seed;
             // Spread the seed over the four words of state (never all zero).
             uint v = (uint)seed;
             s0 = v = v * 1812433253u + 1u;
@@ -20,12 +18,6 @@ namespace UnityEngine
             s2 = v = v * 1812433253u + 1u;
             s3 = v = v * 1812433253u + 1u;
             if ((s0 | s1 | s2 | s3) == 0u) s0 = 1u;
-        }
-
-        public static int seed
-        {
-            get => currentSeed;
-            set => InitState(value);
         }
 
         static uint NextUInt()

@@ -9,15 +9,10 @@ namespace UnityEngine
 	{
 		internal int hash;
 		internal float time;
-		public int fullPathHash => hash;
-		public int nameHash => hash;
-		public int shortNameHash => hash;
 		// The state's tag is taken to be its name.
 		public int tagHash => hash;
 		public float normalizedTime => time;
-		public float length => 1f;
 		public bool IsName(string name) => Animator.StringToHash(name) == hash;
-		public bool IsTag(string tag) => Animator.StringToHash(tag) == hash;
 	}
 
 	public class Animator : Behaviour
@@ -34,15 +29,8 @@ namespace UnityEngine
 		Dictionary<int, float> floats = new Dictionary<int, float>();
 		Dictionary<int, int> ints = new Dictionary<int, int>();
 		Dictionary<int, Layer> layers = new Dictionary<int, Layer>();
-		Dictionary<int, float> layerWeights = new Dictionary<int, float>();
-		Dictionary<AvatarIKGoal, Vector3> ikPositions = new Dictionary<AvatarIKGoal, Vector3>();
-		Dictionary<AvatarIKGoal, Quaternion> ikRotations = new Dictionary<AvatarIKGoal, Quaternion>();
-		Dictionary<AvatarIKGoal, float> ikPositionWeights = new Dictionary<AvatarIKGoal, float>();
-		Dictionary<AvatarIKGoal, float> ikRotationWeights = new Dictionary<AvatarIKGoal, float>();
-		Vector3 lookAtPosition;
-		float lookAtWeight;
 
-		public float speed { get; set; } = 1f;
+		public float speed { get; } = 1f;
 		public bool applyRootMotion { get; set; }
 
 		// CRC-32 of the UTF-8 bytes, the same hash for parameters, state names and tags.
@@ -58,17 +46,13 @@ namespace UnityEngine
 		}
 
 		public void SetBool(string name, bool value) { bools[StringToHash(name)] = value; }
-		public void SetBool(int id, bool value) { bools[id] = value; }
 		public bool GetBool(string name) { return GetBool(StringToHash(name)); }
 		public bool GetBool(int id) { return bools.TryGetValue(id, out bool v) && v; }
 		// Triggers are bools that stay set until reset.
 		public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
 		public void SetTrigger(int id) { bools[id] = true; }
-		public void ResetTrigger(string name) { ResetTrigger(StringToHash(name)); }
-		public void ResetTrigger(int id) { bools[id] = false; }
 
 		public void SetFloat(string name, float value) { floats[StringToHash(name)] = value; }
-		public void SetFloat(int id, float value) { floats[id] = value; }
 		public void SetFloat(string name, float value, float dampTime, float deltaTime) { SetFloat(StringToHash(name), value, dampTime, deltaTime); }
 		// Moves the value toward its target, reaching it over about dampTime.
 		public void SetFloat(int id, float value, float dampTime, float deltaTime)
@@ -80,7 +64,6 @@ namespace UnityEngine
 		public float GetFloat(int id) { return floats.TryGetValue(id, out float v) ? v : 0f; }
 
 		public void SetInteger(string name, int value) { ints[StringToHash(name)] = value; }
-		public void SetInteger(int id, int value) { ints[id] = value; }
 		public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
 		public int GetInteger(int id) { return ints.TryGetValue(id, out int v) ? v : 0; }
 
@@ -109,15 +92,12 @@ namespace UnityEngine
 			layers[index] = l;
 		}
 
-		public float GetLayerWeight(int layerIndex) { return layerWeights.TryGetValue(layerIndex, out float w) ? w : layerIndex == 0 ? 1f : 0f; }
-		public void SetLayerWeight(int layerIndex, float weight) { layerWeights[layerIndex] = weight; }
-
-		public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) { ikPositions[goal] = goalPosition; }
-		public void SetIKPositionWeight(AvatarIKGoal goal, float value) { ikPositionWeights[goal] = value; }
-		public void SetIKRotation(AvatarIKGoal goal, Quaternion goalRotation) { ikRotations[goal] = goalRotation; }
-		public void SetIKRotationWeight(AvatarIKGoal goal, float value) { ikRotationWeights[goal] = value; }
-		public void SetLookAtPosition(Vector3 lookAtPosition) { this.lookAtPosition = lookAtPosition; }
-		public void SetLookAtWeight(float weight) { lookAtWeight = weight; }
+		public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) { }
+		public void SetIKPositionWeight(AvatarIKGoal goal, float value) { }
+		public void SetIKRotation(AvatarIKGoal goal, Quaternion goalRotation) { }
+		public void SetIKRotationWeight(AvatarIKGoal goal, float value) { }
+		public void SetLookAtPosition(Vector3 lookAtPosition) { }
+		public void SetLookAtWeight(float weight) { }
 
 		protected internal override void EngineUpdate(float deltaTime)
 		{

@@ -6,10 +6,8 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float fieldOfView { get; set; } = 60f;
-		public float nearClipPlane { get; set; } = 0.3f;
-		public float farClipPlane { get; set; } = 1000f;
+		public float nearClipPlane { get; } = 0.3f;
 		public int cullingMask { get; set; } = -1;
-		public float depth { get; set; }
 
 		// The first enabled camera on an active object tagged MainCamera.
 		public static Camera main
@@ -41,19 +39,6 @@ namespace UnityEngine
 		public Ray ScreenPointToRay(Vector3 position)
 		{
 			return ViewportPointToRay(new Vector3(position.x / Math.Max(1, Screen.width), position.y / Math.Max(1, Screen.height), 0f));
-		}
-		// x, y in pixels; z the distance along the camera's forward axis.
-		public Vector3 WorldToScreenPoint(Vector3 position)
-		{
-			Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
-			float z = local.z == 0f ? 1e-6f : local.z;
-			float vx = (local.x / (z * TanHalf * Aspect) + 1f) * 0.5f, vy = (local.y / (z * TanHalf) + 1f) * 0.5f;
-			return new Vector3(vx * Screen.width, vy * Screen.height, local.z);
-		}
-		public Vector3 ScreenToWorldPoint(Vector3 position)
-		{
-			Vector3 local = ViewDirection(position.x / Math.Max(1, Screen.width), position.y / Math.Max(1, Screen.height)) * position.z;
-			return transform.position + transform.rotation * local;
 		}
 	}
 }

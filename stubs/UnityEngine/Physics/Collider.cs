@@ -33,7 +33,7 @@ namespace UnityEngine
 
 	public class SphereCollider : Collider
 	{
-		public Vector3 center { get; set; } = Vector3.zero;
+		public Vector3 center { get; } = Vector3.zero;
 		public float radius { get; set; } = 0.5f;
 		internal override Vector3 LocalCenter => center;
 		// The sphere stays round: its radius scales by the largest axis.
@@ -46,7 +46,7 @@ namespace UnityEngine
 		public Vector3 center { get; set; } = Vector3.zero;
 		public float radius { get; set; } = 0.5f;
 		public float height { get; set; } = 2f;
-		public int direction { get; set; } = 1; // 0 = X, 1 = Y, 2 = Z
+		public int direction { get; } = 1; // 0 = X, 1 = Y, 2 = Z
 		internal override Vector3 LocalCenter => center;
 		// The radius scales by the larger of the two cross axes, the length by the capsule's own axis.
 		internal override Vector3 WorldExtents(Vector3 scale)

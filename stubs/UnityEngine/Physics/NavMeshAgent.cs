@@ -8,16 +8,12 @@ namespace UnityEngine
 		Vector3 destinationValue, velocityValue;
 
 		public float speed { get; set; } = 3.5f;
-		public float angularSpeed { get; set; } = 120f;
-		public float acceleration { get; set; } = 8f;
 		public float stoppingDistance { get; set; }
-		public bool updateRotation { get; set; } = true;
+		public bool updateRotation { get; } = true;
 		public bool isStopped { get; set; }
 		public bool hasPath { get; private set; }
-		public bool pathPending => false;
 		public Vector3 velocity => enabled && gameObject.activeInHierarchy ? velocityValue : Vector3.zero;
-		public Vector3 destination { get { return destinationValue; } set { SetDestination(value); } }
-		public float remainingDistance => hasPath ? Flat(destinationValue - transform.position).magnitude : 0f;
+		public Vector3 destination { set { SetDestination(value); } }
 
 		public bool SetDestination(Vector3 target)
 		{
@@ -27,12 +23,6 @@ namespace UnityEngine
 		}
 		public void Stop() { isStopped = true; velocityValue = Vector3.zero; }
 		public void Resume() { isStopped = false; }
-		public bool Warp(Vector3 newPosition)
-		{
-			transform.position = newPosition;
-			velocityValue = Vector3.zero;
-			return true;
-		}
 
 		static Vector3 Flat(Vector3 v) { return new Vector3(v.x, 0f, v.z); }
 

@@ -28,30 +28,18 @@ namespace UnityEngine
 	public class Collision
 	{
 		public Collider collider { get; internal set; }
-		public Rigidbody rigidbody { get; internal set; }
-		public Vector3 relativeVelocity { get; internal set; }
 		public GameObject gameObject => collider != null ? collider.gameObject : null;
-		public Transform transform => rigidbody != null ? rigidbody.transform : collider != null ? collider.transform : null;
 	}
 
 	public static class Physics
 	{
 		public const int IgnoreRaycastLayer = 1 << 2;
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-		public const int AllLayers = ~0;
 		internal const float GravityY = -9.81f;
 
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{
-			return Cast(origin, direction, maxDistance, layerMask, out _);
-		}
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 		{
 			return Cast(origin, direction, maxDistance, layerMask, out hitInfo);
-		}
-		public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{
-			return Cast(ray.origin, ray.direction, maxDistance, layerMask, out _);
 		}
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 		{
@@ -227,9 +215,7 @@ namespace UnityEngine
 			Rigidbody body = self.attachedRigidbody;
 			if (collision)
 			{
-				Rigidbody otherBody = other != null ? other.attachedRigidbody : null;
-				Vector3 vs = body != null ? body.velocity : Vector3.zero, vo = otherBody != null ? otherBody.velocity : Vector3.zero;
-				arg = new Collision { collider = other, rigidbody = otherBody, relativeVelocity = vo - vs };
+				arg = new Collision { collider = other };
 			}
 			GameObject go = self.gameObject;
 			if (go != null) go.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);

@@ -8,7 +8,6 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		internal byte[] data = new byte[0];
-		public byte[] bytes => data;
 		public string text => Encoding.UTF8.GetString(data);
 	}
 
@@ -28,6 +27,5 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static T Load<T>(string path) where T : Object { return Load(path) as T; }
 	}
 }

@@ -19,7 +19,6 @@ namespace UnityEngine
 		public string url { get; }
 		public bool isDone => done;
 		public string error => done ? errorText : null;
-		public byte[] bytes => done ? data : new byte[0];
 		public string text => done ? Encoding.UTF8.GetString(data) : "";
 		protected internal override bool KeepWaiting => !isDone;
 
