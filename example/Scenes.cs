@@ -65,7 +65,7 @@ public static class Scenes
 
 	// ------------------------------------------------------------------ helpers
 
-	static GameObject Make(string name, GameObject parent = null, float x = 0f, float y = 0f, float z = 0f, string tag = null, bool active = true)
+	public static GameObject Make(string name, GameObject parent = null, float x = 0f, float y = 0f, float z = 0f, string tag = null, bool active = true)
 	{
 		var go = new GameObject(name);
 		if (parent != null)

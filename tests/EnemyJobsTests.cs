@@ -9,17 +9,6 @@ public class EnemyJobsTests
 	static GameObject Hero { get { return Scenes.Hero[1]; } }
 	static float HeroHealth { get { return Scenes.PlayerHealth.CurrentHealth; } }
 
-	static GameObject Obj(string name, GameObject parent, float x, float y, float z, string tag = null)
-	{
-		var go = new GameObject(name);
-		if (parent != null)
-			go.transform.SetParent(parent.transform, false);
-		go.transform.localPosition = new Vector3(x, y, z);
-		if (tag != null)
-			go.tag = tag;
-		return go;
-	}
-
 	static GameObject Prefab(string name, bool body = false)
 	{
 		GameObject go = new GameObject(name);
@@ -62,7 +51,7 @@ public class EnemyJobsTests
 		EnemyShooting s = null;
 		Host.Build(() =>
 		{
-			GameObject e = Obj(name, null, x, 0f, z, tag);
+			GameObject e = Scenes.Make(name, null, x, 0f, z, tag);
 			CapsuleCollider body = e.AddComponent<CapsuleCollider>();
 			body.center = new Vector3(0f, 0.9f, 0f);
 			body.height = 1.8f;
@@ -73,15 +62,15 @@ public class EnemyJobsTests
 			e.AddComponent<HealthManager>().health = 100;
 			e.AddComponent<ArmedEnemyShootingPoint>().enabled = false;
 			s = e.AddComponent<EnemyShooting>();
-			s.origin = s.muzzlePoint = Obj("Origin", e, 0f, 1.5f, 0.6f).transform;
+			s.origin = s.muzzlePoint = Scenes.Make("Origin", e, 0f, 1.5f, 0.6f).transform;
 			s.muzzle = Prefab("MuzzleFlash");
 			s.muzzle.AddComponent<MeshRenderer>();
 			s.bullet = Prefab("Bullet", true);
 			s.bloodObj = Prefab("Blood");
-			s.healthBar = Obj("HealthBar", e, 0f, 2.2f, 0f);
+			s.healthBar = Scenes.Make("HealthBar", e, 0f, 2.2f, 0f);
 			s.shootSound = new AudioClip { name = "Shot" };
 			s.dieSound = new AudioClip { name = "Die" };
-			GameObject mission = Obj("MissionManager", null, 0f, 0f, 0f);
+			GameObject mission = Scenes.Make("MissionManager", null, 0f, 0f, 0f);
 			mission.AddComponent<ScriptManager>();
 			mission.SetActive(false);
 			s.GameManager = mission;
@@ -99,7 +88,7 @@ public class EnemyJobsTests
 		BoxCollider eye = null;
 		Host.Build(() =>
 		{
-			GameObject vision = Obj("Vision", e.gameObject, 0f, 0f, 0f);
+			GameObject vision = Scenes.Make("Vision", e.gameObject, 0f, 0f, 0f);
 			eye = vision.AddComponent<BoxCollider>();
 			eye.isTrigger = true;
 			eye.center = new Vector3(0f, 1f, -6f);
@@ -242,7 +231,7 @@ public class EnemyJobsTests
 		Host.Build(() =>
 		{
 			Hero.AddComponent<IsHittingScript>();
-			GameObject fist = Obj("Fist", Hero, 0f, 1f, 0.8f);
+			GameObject fist = Scenes.Make("Fist", Hero, 0f, 1f, 0.8f);
 			SphereCollider c = fist.AddComponent<SphereCollider>();
 			c.isTrigger = true;
 			c.radius = 0.3f;
@@ -368,7 +357,7 @@ public class EnemyJobsTests
 	{
 		World.Level(3);
 		EnemyShooting s = Armed("Gunman", 20f, 20f);
-		GameObject point = Obj("ShootingPoint", null, 20f, 0f, 28f);
+		GameObject point = Scenes.Make("ShootingPoint", null, 20f, 0f, 28f);
 		ChangeShootingPoint change = s.gameObject.AddComponent<ChangeShootingPoint>();
 		change.shootingPoint = point.transform;
 		Host.Run(2.9f);
@@ -395,13 +384,13 @@ public class EnemyJobsTests
 			GameObject grenade = Prefab("Grenade", true);
 			Func<float, float, ThrowGrenade> thrower = (x, z) =>
 			{
-				GameObject e = Obj("Thrower", null, x, 0f, z);
+				GameObject e = Scenes.Make("Thrower", null, x, 0f, z);
 				e.AddComponent<Animator>();
-				Obj("Hand", e, 0.3f, 1.4f, 0f, "RightHandHold");
+				Scenes.Make("Hand", e, 0.3f, 1.4f, 0f, "RightHandHold");
 				ThrowGrenade t = e.AddComponent<ThrowGrenade>();
 				t.target = Hero.transform;
 				t.grenade = grenade;
-				t.weaponIndicator = Obj("Indicator", e, 0.3f, 1.4f, 0f);
+				t.weaponIndicator = Scenes.Make("Indicator", e, 0.3f, 1.4f, 0f);
 				t.weaponIndicator.SetActive(false);
 				t.speed = 500f;
 				return t;
@@ -431,7 +420,7 @@ public class EnemyJobsTests
 		EnemyBaseFight f = null;
 		Host.Build(() =>
 		{
-			GameObject e = Obj("BaseEnemy", null, 0f, 0f, -30f, "Enemy");
+			GameObject e = Scenes.Make("BaseEnemy", null, 0f, 0f, -30f, "Enemy");
 			CapsuleCollider body = e.AddComponent<CapsuleCollider>();
 			body.center = new Vector3(0f, 0.9f, 0f);
 			body.height = 1.8f;
@@ -439,13 +428,13 @@ public class EnemyJobsTests
 			NavMeshAgent agent = e.AddComponent<NavMeshAgent>();
 			agent.stoppingDistance = 1.5f;
 			MyEnemyAI ai = e.AddComponent<MyEnemyAI>();
-			ai.forearm = Obj("Forearm", e, 0.3f, 1.2f, 0.6f);
-			ai.HealthBar = Obj("HealthBar", Obj("HealthBarCanvas", e, 0f, 2.2f, 0f), 0f, 0f, 0f);
+			ai.forearm = Scenes.Make("Forearm", e, 0.3f, 1.2f, 0.6f);
+			ai.HealthBar = Scenes.Make("HealthBar", Scenes.Make("HealthBarCanvas", e, 0f, 2.2f, 0f), 0f, 0f, 0f);
 			f = e.AddComponent<EnemyBaseFight>();
-			f.walkPos = new[] { Obj("WalkPos1", e, 0f, 0f, -2f), Obj("WalkPos2", e, 0f, 0f, -12f) };
-			f.Origin = Obj("Origin", e, 0f, 1.5f, 0.6f).transform;
+			f.walkPos = new[] { Scenes.Make("WalkPos1", e, 0f, 0f, -2f), Scenes.Make("WalkPos2", e, 0f, 0f, -12f) };
+			f.Origin = Scenes.Make("Origin", e, 0f, 1.5f, 0.6f).transform;
 			f.Bullet = Prefab("Bullet");
-			GameObject zone = Obj("Zone", e, 0f, 0f, 0f);
+			GameObject zone = Scenes.Make("Zone", e, 0f, 0f, 0f);
 			BoxCollider box = zone.AddComponent<BoxCollider>();
 			box.isTrigger = true;
 			box.size = new Vector3(24f, 4f, 24f);
@@ -507,10 +496,10 @@ public class EnemyJobsTests
 			move.FollowObject = Hero;
 			e.AddComponent<AIEnemyHit>().hasBat = true;
 			MyEnemyAI ai = e.AddComponent<MyEnemyAI>();
-			ai.forearm = Obj("Forearm", e, 0.3f, 1.2f, 0.6f);
-			gun = Obj("Gun", e, 0.3f, 1.3f, 0.4f);
+			ai.forearm = Scenes.Make("Forearm", e, 0.3f, 1.2f, 0.6f);
+			gun = Scenes.Make("Gun", e, 0.3f, 1.3f, 0.4f);
 			gun.AddComponent<MeshRenderer>().enabled = false;
-			GameObject range = Obj("Range", e, 0f, 1f, 0f);
+			GameObject range = Scenes.Make("Range", e, 0f, 1f, 0f);
 			SphereCollider sphere = range.AddComponent<SphereCollider>();
 			sphere.isTrigger = true;
 			sphere.radius = 12f;
@@ -549,28 +538,28 @@ public class EnemyJobsTests
 		GameObject path = null, end = null;
 		Host.Build(() =>
 		{
-			end = Obj("EndPoint", Scenes.Levels[9], 0f, 0f, 70f);
+			end = Scenes.Make("EndPoint", Scenes.Levels[9], 0f, 0f, 70f);
 			end.SetActive(false);
-			path = Obj("HeliPath", null, 0f, 10f, 30f);
-			path.AddComponent<SWS.splineMove>().waypoints = new[] { Obj("Way1", null, 0f, 10f, 30f).transform, Obj("Way2", null, 0f, 10f, 34f).transform };
-			GameObject h = Obj("Helicopter", Obj("HeliHolder", path, 0f, 0f, 0f), 0f, 0f, 0f);
+			path = Scenes.Make("HeliPath", null, 0f, 10f, 30f);
+			path.AddComponent<SWS.splineMove>().waypoints = new[] { Scenes.Make("Way1", null, 0f, 10f, 30f).transform, Scenes.Make("Way2", null, 0f, 10f, 34f).transform };
+			GameObject h = Scenes.Make("Helicopter", Scenes.Make("HeliHolder", path, 0f, 0f, 0f), 0f, 0f, 0f);
 			Rigidbody body = h.AddComponent<Rigidbody>();
 			body.isKinematic = true;
 			body.useGravity = false;
 			h.AddComponent<BoxCollider>().size = new Vector3(3f, 2f, 6f);
-			h.AddComponent<bl_MiniMapItem>().Icon = Obj("Icon", h, 0f, 5f, 0f);
-			Obj("BlastSound", h, 0f, 0f, 0f).AddComponent<AudioSource>().enabled = false;
-			Obj("HelicopterIdle", h, 0f, 0f, 0f).AddComponent<AudioSource>();
+			h.AddComponent<bl_MiniMapItem>().Icon = Scenes.Make("Icon", h, 0f, 5f, 0f);
+			Scenes.Make("BlastSound", h, 0f, 0f, 0f).AddComponent<AudioSource>().enabled = false;
+			Scenes.Make("HelicopterIdle", h, 0f, 0f, 0f).AddComponent<AudioSource>();
 			heli = h.AddComponent<Shooting>();
-			heli.origin = Obj("Origin", h, 0f, 0f, -3.5f).transform;
+			heli.origin = Scenes.Make("Origin", h, 0f, 0f, -3.5f).transform;
 			heli.muzzlePoint = heli.origin.gameObject;
 			heli.Target = Hero.transform;
 			heli.shootingRange = 80f;
 			heli.bulletForce = 2f;
 			heli.GM = Scenes.GameManager;
 			heli.Bullet = Prefab("HeliBullet", true);
-			heli.healthBar = Obj("HealthBar", h, 0f, 2f, 0f);
-			heli.DestroyParticle = Obj("Blast", h, 0f, 0f, 0f);
+			heli.healthBar = Scenes.Make("HealthBar", h, 0f, 2f, 0f);
+			heli.DestroyParticle = Scenes.Make("Blast", h, 0f, 0f, 0f);
 			heli.DestroyParticle.SetActive(false);
 		});
 		Host.Run(0.5f);
@@ -612,10 +601,7 @@ public class EnemyJobsTests
 	[Fact]
 	public void Job16_DroppedMoneyAdds25ToTheSavedTotal()
 	{
-		World.Fresh();
-		PlayerPrefs.SetInt("TotalMoney", 100);
-		PlayerPrefs.SetInt("CurrentLevel", 3);
-		Host.Load(Scenes.GameScene);
+		World.Level(3, () => PlayerPrefs.SetInt("TotalMoney", 100));
 		Host.Run(0.2f);
 		MyEnemyAI e = UnityEngine.Object.FindObjectsOfType<MyEnemyAI>()[0];
 		e.DieEnemy();

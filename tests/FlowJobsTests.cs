@@ -20,14 +20,7 @@ public class FlowJobsTests
 		Host.Frame(0.05f);
 	}
 
-	static void Level(int level, int money)
-	{
-		World.Fresh();
-		PlayerPrefs.SetInt("CurrentLevel", level);
-		PlayerPrefs.SetInt("TotalMoney", money);
-		Host.Load(Scenes.GameScene);
-		Host.Frame();
-	}
+	static void Level(int level, int money) { World.Level(level, () => PlayerPrefs.SetInt("TotalMoney", money)); }
 
 	// 17
 	[Fact]

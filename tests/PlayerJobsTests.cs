@@ -150,11 +150,7 @@ public class PlayerJobsTests
 	[InlineData(2, 2, LightShadows.Hard, 2)]
 	public void Job2_LevelBranchesForWeaponBikeMarkerStoryAndQuality(int level, int quality, LightShadows shadows, int weapon)
 	{
-		World.Fresh();
-		PlayerPrefs.SetInt("CurrentLevel", level);
-		PlayerPrefs.SetInt("Quality", quality);
-		Host.Load(Scenes.GameScene);
-		Host.Frame();
+		World.Level(level, () => PlayerPrefs.SetInt("Quality", quality));
 		Assert.Equal(weapon, Scenes.PlayerController.WeaponId);
 		Assert.Equal(shadows, Scenes.GameManager.DiLight.GetComponent<Light>().shadows);
 		Assert.Equal(level != 2, Scenes.GameManager.StoryDone);

@@ -22,11 +22,12 @@ public static class World
 		Host.Frame();
 	}
 
-	// The game scene for a level, as the menu leaves it: "CurrentLevel" saved, scene 1 loaded.
-	public static void Level(int level)
+	// The game scene for a level, as the menu leaves it: "CurrentLevel" (and what else is saved) set, scene 1 loaded.
+	public static void Level(int level, Action saved = null)
 	{
 		Fresh();
 		PlayerPrefs.SetInt("CurrentLevel", level);
+		saved?.Invoke();
 		Host.Load(Scenes.GameScene);
 		Host.Frame();
 	}
