@@ -14,10 +14,15 @@ public class HealthManager : MonoBehaviour {
     {
     }
 
-	// The weapons' hit lowers health and goes on to EnemyShooting as its ApplyDamage.
+	// The weapons' hit goes on as ApplyDamage, which lowers health here and wakes EnemyShooting.
 	public void ReceiveDamage(TPSA_Damage dmg)
 	{
-		health -= Mathf.RoundToInt(dmg.Damage);
 		SendMessage("ApplyDamage", dmg.Damage, SendMessageOptions.DontRequireReceiver);
+	}
+
+	// A friend's shot arrives as ApplyDamage too.
+	void ApplyDamage(float damage)
+	{
+		health -= Mathf.RoundToInt(damage);
 	}
 }

@@ -101,6 +101,12 @@ public class Shooting : MonoBehaviour
         }
     }
 
+    // The hero's weapons reach the helicopter as ReceiveDamage.
+    void ReceiveDamage(TPSA_Damage dmg)
+    {
+        EnemyDamage(dmg.Damage);
+    }
+
     public void EnemyDamage(float Damage)
     {
         print("Helicopter ko hit hua");

@@ -2000,6 +2000,8 @@ public class TPSA_PlayerController : MonoBehaviour
         }
 
         PInventory.UseItem(bandageItem.Name, bandageItem.Id, bandageItem.Type);
+        GetComponent<PlayerHealth>().CurrentHealth = Health;
+        GetComponent<PlayerHealth>().PlayerSlider.fillAmount = Health / 100;
     }
 
     private void WeaponCheck()

@@ -350,6 +350,7 @@ public class EnemyJobsTests
 		Assert.True(RunUntil(() => foe.attacked, 5f));
 		Assert.Same(foe.transform, friend.target);
 		Assert.True(foe.GetComponent<Animator>().GetBool("attacked"));
+		Assert.InRange(foe.GetComponent<HealthManager>().health, 91, 96);
 	}
 
 	[Fact]
@@ -540,9 +541,9 @@ public class EnemyJobsTests
 		{
 			end = Scenes.Make("EndPoint", Scenes.Levels[9], 0f, 0f, 70f);
 			end.SetActive(false);
-			path = Scenes.Make("HeliPath", null, 0f, 10f, 30f);
-			path.AddComponent<SWS.splineMove>().waypoints = new[] { Scenes.Make("Way1", null, 0f, 10f, 30f).transform, Scenes.Make("Way2", null, 0f, 10f, 34f).transform };
-			GameObject h = Scenes.Make("Helicopter", Scenes.Make("HeliHolder", path, 0f, 0f, 0f), 0f, 0f, 0f);
+			path = Scenes.Make("HeliPath", null, 0f, 1.5f, 30f);
+			path.AddComponent<SWS.splineMove>().waypoints = new[] { Scenes.Make("Way1", null, 0f, 1.5f, 30f).transform, Scenes.Make("Way2", null, 0f, 1.5f, 34f).transform };
+			GameObject h = Scenes.Make("Helicopter", Scenes.Make("HeliHolder", path, 0f, 0f, 0f), 0f, 0f, 0f, "Vehicle");
 			Rigidbody body = h.AddComponent<Rigidbody>();
 			body.isKinematic = true;
 			body.useGravity = false;
@@ -571,15 +572,12 @@ public class EnemyJobsTests
 
 		foreach (MyEnemyAI x in allDead ? all : all.Skip(1))
 			x.DieEnemy();
-		heli.EnemyDamage(25f);
+		Fire(true);
+		Assert.True(RunUntil(() => heli.healthBar.transform.localScale.y < 1f, 1f));
 		Assert.Equal(0.97f, heli.healthBar.transform.localScale.y, 4);
-		int hits = 1;
-		while (!heli.die && hits < 100)
-		{
-			heli.EnemyDamage(25f);
-			hits++;
-		}
-		Assert.Equal(29, hits);
+		Assert.True(RunUntil(() => heli.die, 5f));
+		Host.SetButton("Fire1", false);
+		Assert.Equal(1, Scenes.WeaponController.CurrentSelectedWeapon.BulletsLeft);
 		Assert.Null(heli.GetComponent<bl_MiniMapItem>().Icon);
 		Assert.True(heli.DestroyParticle.activeSelf);
 		Assert.True(heli.transform.FindChild("BlastSound").GetComponent<AudioSource>().enabled);

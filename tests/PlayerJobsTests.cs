@@ -584,7 +584,12 @@ public class PlayerJobsTests
 		a.Play("Heal", 2);
 		Host.Run(0.6f);
 		Assert.Equal(90f, pc.Health);
+		Assert.Equal(90f, Scenes.PlayerHealth.CurrentHealth);
+		Assert.Equal(0.9f, Scenes.PlayerHealth.PlayerSlider.fillAmount, 3);
 		Assert.Equal(0, inv.GetIInventoryItemByType(TPSA_Object.Type.Bandage, 0).Qtd);
+		Host.Run(0.3f);
+		Scenes.PlayerHealth.TakeDamage(10f);
+		Assert.Equal(80f, pc.Health);
 	}
 
 	[Fact]
