@@ -8,13 +8,11 @@ using System.Collections;
 public class Shuriken_Enemy : MonoBehaviour {
 
 	public GameObject Shuriken;
-	// Where the shuriken leaves the hand; without one it starts 1.2 units above the enemy's pivot.
+	// Where the shuriken leaves the hand.
 	public Transform ThrowPoint;
 
 	public void ThrowShuriken1(){
-		Vector3 pos = ThrowPoint ? ThrowPoint.position : transform.position + Vector3.up * 1.2f;
 		// The enemy's own rotation, so the shuriken flies where the enemy faces.
-		GameObject obj = Instantiate(Shuriken, pos, transform.rotation) as GameObject;
-		obj.SetActive(true);
+		Instantiate(Shuriken, ThrowPoint.position, transform.rotation);
 	}
 }

@@ -11,12 +11,4 @@ public class TPSA_AimController : MonoBehaviour {
 	public bool Active;
 	public Vector3 RightHandRotationAdjust;
 	public Transform Character;
-
-	void Awake()
-	{
-		if (Character == null)
-		{
-			Character = transform;
-		}
-	}
 }

@@ -24,14 +24,11 @@ public class TPSA_HitParticle : MonoBehaviour {
 	/// </summary>
 	public GameObject SelectHitParticle(string tag)
 	{
-		if (HitTags != null && Particles != null)
+		for (int i = 0; i < HitTags.Length; i++)
 		{
-			for (int i = 0; i < HitTags.Length && i < Particles.Length; i++)
+			if (HitTags[i] == tag)
 			{
-				if (HitTags[i] == tag)
-				{
-					return Particles[i];
-				}
+				return Particles[i];
 			}
 		}
 

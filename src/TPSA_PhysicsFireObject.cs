@@ -13,14 +13,6 @@ public class TPSA_PhysicsFireObject : MonoBehaviour {
 
 	private bool hasHit;
 
-	void Awake()
-	{
-		if (SelfRigidBody == null)
-		{
-			SelfRigidBody = GetComponent<Rigidbody>();
-		}
-	}
-
 	void OnCollisionEnter(Collision collision)
 	{
 		Hit(collision.collider);
@@ -28,7 +20,7 @@ public class TPSA_PhysicsFireObject : MonoBehaviour {
 
 	void Hit(Collider other)
 	{
-		if (hasHit || other == null || DamageInformation == null)
+		if (hasHit)
 		{
 			return;
 		}
@@ -39,10 +31,6 @@ public class TPSA_PhysicsFireObject : MonoBehaviour {
 		}
 
 		hasHit = true;
-
-		// The damage now names what was hit and the way the object came to it.
-		DamageInformation.collider = other;
-		DamageInformation.ray = new Ray(transform.position, (other.transform.position - transform.position).normalized);
 		other.SendMessageUpwards("ReceiveDamage", DamageInformation, SendMessageOptions.DontRequireReceiver);
 
 		Destroy(gameObject);

@@ -40,22 +40,6 @@ public class TPSA_PlayerCamera : MonoBehaviour {
 
 	void Awake()
 	{
-		if (MCamera == null)
-		{
-			MCamera = transform;
-		}
-
-		if (CameraObject == null)
-		{
-			CameraObject = MCamera.GetComponent<Camera>();
-		}
-
-		// The controller reads AimTarget every frame it holds a grenade, so there is always one.
-		if (AimTarget == null)
-		{
-			AimTarget = new GameObject("AimTarget").transform;
-		}
-
 		Vector3 angles = MCamera.eulerAngles;
 		yaw = angles.y;
 		pitch = angles.x > 180f ? angles.x - 360f : angles.x;

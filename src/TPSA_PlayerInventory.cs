@@ -47,19 +47,12 @@ public class TPSA_PlayerInventory : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Changes the quantity of the item with this id and type by qty, so the default -1 uses one;
-	/// the quantity never falls below 0. The name is not part of the match.
+	/// Changes the quantity of the item with this id and type by qty, so the default -1 uses one.
+	/// The name is not part of the match.
 	/// </summary>
 	public void UseItem(string name, int id, TPSA_Object.Type type, int qty = -1)
 	{
-		TPSA_InventoryItem item = GetIInventoryItemByType(type, id);
-
-		if (item == null)
-		{
-			return;
-		}
-
-		item.Qtd = Mathf.Max(item.Qtd + qty, 0);
+		GetIInventoryItemByType(type, id).Qtd += qty;
 	}
 
 	/// <summary>
@@ -69,7 +62,7 @@ public class TPSA_PlayerInventory : MonoBehaviour {
 	{
 		for (int i = 0; i < items.Count; i++)
 		{
-			if (items[i] != null && items[i].Type == type && items[i].Id == id)
+			if (items[i].Type == type && items[i].Id == id)
 			{
 				return items[i];
 			}

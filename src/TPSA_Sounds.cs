@@ -27,15 +27,10 @@ public class TPSA_Sounds : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// A random clip of FxAudios, or null when there is none.
+	/// A random clip of FxAudios.
 	/// </summary>
 	public AudioClip SelectRandomFxAudio()
 	{
-		if (FxAudios == null || FxAudios.Length == 0)
-		{
-			return null;
-		}
-
 		return FxAudios[Random.Range(0, FxAudios.Length)];
 	}
 
@@ -44,14 +39,11 @@ public class TPSA_Sounds : MonoBehaviour {
 	/// </summary>
 	public AudioClip SelectHitAudio(string tag)
 	{
-		if (HitTags != null && HitAudios != null)
+		for (int i = 0; i < HitTags.Length; i++)
 		{
-			for (int i = 0; i < HitTags.Length && i < HitAudios.Length; i++)
+			if (HitTags[i] == tag)
 			{
-				if (HitTags[i] == tag)
-				{
-					return HitAudios[i];
-				}
+				return HitAudios[i];
 			}
 		}
 

@@ -7,8 +7,8 @@ using System.Collections;
 public class TPSA_Utils {
 
 	/// <summary>
-	/// Plays clip once at position from a new object under parent (kept in place when parent is
-	/// null), removed when the clip has played at that pitch. A null clip plays nothing.
+	/// Plays clip once at position from a new object under parent, removed when the clip has
+	/// played at that pitch. A null clip plays nothing.
 	/// </summary>
 	public static void PlaySoundAtPosition(AudioClip clip, Vector3 position, float volume, Transform parent, float pitch = 1f)
 	{
@@ -27,12 +27,7 @@ public class TPSA_Utils {
 		source.pitch = pitch;
 		source.Play();
 
-		float length = clip.length;
-		if (Mathf.Abs(pitch) > 0.01f)
-		{
-			length = clip.length / Mathf.Abs(pitch);
-		}
-		Object.Destroy(go, length);
+		Object.Destroy(go, clip.length / pitch);
 	}
 
 	/// <summary>
@@ -40,11 +35,6 @@ public class TPSA_Utils {
 	/// </summary>
 	public static void SetParentToObject(GameObject obj, Transform parent)
 	{
-		if (obj == null || parent == null)
-		{
-			return;
-		}
-
 		obj.transform.parent = parent;
 	}
 }

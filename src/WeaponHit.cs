@@ -35,7 +35,7 @@ public class WeaponHit : MonoBehaviour {
 
 	void Hit(Collider col){
 		// Trigger messages reach disabled scripts too, so a dead enemy's forearm is stopped here.
-		if(!enabled || hasHit || !hitScript || !enemyHit || !hitScript.isHitting)
+		if(!enabled || hasHit || !hitScript.isHitting)
 		{
 			return;
 		}

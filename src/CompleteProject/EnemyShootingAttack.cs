@@ -49,7 +49,7 @@ namespace CompleteProject
 		{
 			print ("Trigger Enter tag : " + other.tag);
 			// If the entering collider is the player...
-			if(other.gameObject.tag=="Player" && playerHealth.CurrentHealth>-3 )
+			if(other.gameObject.tag=="MyPlayer" && playerHealth.CurrentHealth>-3 )
 			{
 				print ("Player in Range!");
 				anim.SetFloat ("AxisY",0f);
@@ -65,7 +65,7 @@ namespace CompleteProject
 		void OnTriggerExit (Collider other)
 		{
 			// If the exiting collider is the player...
-			if(other.gameObject.tag=="Player")
+			if(other.gameObject.tag=="MyPlayer")
 			{
 				print ("Player not in Range!");
 				anim.SetBool ("Pistol", false);

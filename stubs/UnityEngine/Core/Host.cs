@@ -9,7 +9,7 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		public static float time, deltaTime, unscaledTime, realtimeSinceStartup, timeSinceLevelLoad;
+		public static float time, deltaTime;
 		public static float fixedDeltaTime = 0.02f, timeScale = 1f;
 		public static int frameCount;
 	}
@@ -23,8 +23,6 @@ namespace UnityEngine
 		internal readonly float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
@@ -76,7 +74,7 @@ namespace UnityEngine
 			held.Clear(); taps.Clear(); down.Clear(); frameTaps.Clear(); wasHeld.Clear(); axes.Clear(); GuiDraws.Clear();
 			pendingScene = null; building = false; fixedTime = 0;
 			MousePosition = Vector3.zero;
-			Time.time = Time.deltaTime = Time.unscaledTime = Time.realtimeSinceStartup = Time.timeSinceLevelLoad = 0;
+			Time.time = Time.deltaTime = 0;
 			Time.timeScale = 1f; Time.fixedDeltaTime = 0.02f; Time.frameCount = 0;
 		}
 
@@ -97,7 +95,6 @@ namespace UnityEngine
 			foreach (GameObject go in objects.ToArray())
 				if (!go.destroyed && !go.isPrefab && go.transform.parent == null && !go.keepOnLoad) DestroyNow(go);
 			Application.loadedLevel = index;
-			Time.timeSinceLevelLoad = 0;
 			if (!Scenes.TryGetValue(index, out Action builder)) throw new ArgumentException("Scene " + index + " has no builder");
 			Build(builder);
 		}
@@ -112,9 +109,6 @@ namespace UnityEngine
 			Time.frameCount++;
 			Time.deltaTime = dt * Time.timeScale;
 			Time.time += Time.deltaTime;
-			Time.timeSinceLevelLoad += Time.deltaTime;
-			Time.unscaledTime += dt;
-			Time.realtimeSinceStartup += dt;
 			frameTaps = new HashSet<object>(taps);
 			taps.Clear();
 			down = new HashSet<object>(frameTaps.Concat(held).Where(i => !wasHeld.Contains(i)));
@@ -308,7 +302,7 @@ namespace UnityEngine
 				if (c.done) continue;
 				if (c.owner.destroyed || !c.owner.gameObject.activeInHierarchy) { c.done = true; coroutines.Remove(c); continue; }
 				bool ready = c.waitingOn is WaitForSeconds ? Time.time >= c.resumeAt - 1e-5f
-					: c.waitingOn is YieldInstruction y && !(y is WaitForEndOfFrame || y is WaitForFixedUpdate) ? !y.KeepWaiting
+					: c.waitingOn is YieldInstruction y ? !y.KeepWaiting
 					: Time.frameCount > c.yieldedFrame;
 				if (ready) Step(c);
 			}

@@ -109,7 +109,7 @@ namespace UnityEngine
 			return go;
 		}
 
-		// Scripts keep what the engine serializes (public and [SerializeField] fields); the engine's own
+		// Scripts keep what the engine serializes (public fields); the engine's own
 		// components keep all their state.
 		static void CopyFields(Component from, Component to, Dictionary<Object, Object> map, Dictionary<object, object> copied)
 		{
@@ -119,7 +119,7 @@ namespace UnityEngine
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
-					if (!engine && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+					if (!engine && !f.IsPublic) continue;
 					if (t == typeof(MonoBehaviour) || t == typeof(Behaviour)) continue;
 					f.SetValue(to, CopyValue(f.GetValue(from), map, copied, engine));
 				}

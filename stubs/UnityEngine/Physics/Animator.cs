@@ -30,7 +30,6 @@ namespace UnityEngine
 		Dictionary<int, int> ints = new Dictionary<int, int>();
 		Dictionary<int, Layer> layers = new Dictionary<int, Layer>();
 
-		public float speed { get; } = 1f;
 		public bool applyRootMotion { get; set; }
 
 		// CRC-32 of the UTF-8 bytes, the same hash for parameters, state names and tags.
@@ -99,9 +98,8 @@ namespace UnityEngine
 		public void SetLookAtPosition(Vector3 lookAtPosition) { }
 		public void SetLookAtWeight(float weight) { }
 
-		protected internal override void EngineUpdate(float deltaTime)
+		protected internal override void EngineUpdate(float dt)
 		{
-			float dt = deltaTime * speed;
 			foreach (int index in new List<int>(layers.Keys))
 			{
 				Layer l = layers[index];

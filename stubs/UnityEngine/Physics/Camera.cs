@@ -6,7 +6,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float fieldOfView { get; set; } = 60f;
-		public float nearClipPlane { get; } = 0.3f;
 		public int cullingMask { get; set; } = -1;
 
 		// The first enabled camera on an active object tagged MainCamera.
@@ -34,7 +33,8 @@ namespace UnityEngine
 		{
 			Vector3 local = ViewDirection(position.x, position.y);
 			Quaternion rot = transform.rotation;
-			return new Ray(transform.position + rot * (local * nearClipPlane), rot * local);
+			// The ray starts on the near clip plane, 0.3 in front of the camera.
+			return new Ray(transform.position + rot * (local * 0.3f), rot * local);
 		}
 		public Ray ScreenPointToRay(Vector3 position)
 		{

@@ -33,9 +33,7 @@ namespace UnityEngine
 
 	public class SphereCollider : Collider
 	{
-		public Vector3 center { get; } = Vector3.zero;
 		public float radius { get; set; } = 0.5f;
-		internal override Vector3 LocalCenter => center;
 		// The sphere stays round: its radius scales by the largest axis.
 		internal override Vector3 WorldExtents(Vector3 scale) =>
 			Vector3.one * (Math.Abs(radius) * Math.Max(scale.x, Math.Max(scale.y, scale.z)));
@@ -46,18 +44,12 @@ namespace UnityEngine
 		public Vector3 center { get; set; } = Vector3.zero;
 		public float radius { get; set; } = 0.5f;
 		public float height { get; set; } = 2f;
-		public int direction { get; } = 1; // 0 = X, 1 = Y, 2 = Z
 		internal override Vector3 LocalCenter => center;
-		// The radius scales by the larger of the two cross axes, the length by the capsule's own axis.
+		// Upright (Y axis): the radius scales by the larger of X and Z, the length by Y.
 		internal override Vector3 WorldExtents(Vector3 scale)
 		{
-			int d = direction < 0 || direction > 2 ? 1 : direction;
-			float r = 0f;
-			for (int i = 0; i < 3; i++) if (i != d) r = Math.Max(r, scale[i]);
-			r *= Math.Abs(radius);
-			Vector3 e = Vector3.one * r;
-			e[d] = Math.Max(Math.Abs(height) * 0.5f * scale[d], r);
-			return e;
+			float r = Math.Max(scale.x, scale.z) * Math.Abs(radius);
+			return new Vector3(r, Math.Max(Math.Abs(height) * 0.5f * scale.y, r), r);
 		}
 	}
 }

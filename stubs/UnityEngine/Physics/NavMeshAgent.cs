@@ -9,7 +9,6 @@ namespace UnityEngine
 
 		public float speed { get; set; } = 3.5f;
 		public float stoppingDistance { get; set; }
-		public bool updateRotation { get; } = true;
 		public bool isStopped { get; set; }
 		public bool hasPath { get; private set; }
 		public Vector3 velocity => enabled && gameObject.activeInHierarchy ? velocityValue : Vector3.zero;
@@ -37,7 +36,7 @@ namespace UnityEngine
 			float step = Math.Min(speed * deltaTime, dist);
 			transform.position += dir * step;
 			velocityValue = dir * (step / deltaTime);
-			if (updateRotation) transform.rotation = Quaternion.LookRotation(dir);
+			transform.rotation = Quaternion.LookRotation(dir);
 		}
 	}
 }

@@ -3,15 +3,13 @@ using System;
 using System.IO;
 using System.Net.Http;
 using System.Text;
-using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public class WWW : YieldInstruction, IDisposable
+	public class WWW : YieldInstruction
 	{
 		static readonly HttpClient client = new HttpClient();
-		readonly CancellationTokenSource cancel = new CancellationTokenSource();
 		volatile bool done;
 		byte[] data = new byte[0];
 		string errorText;
@@ -25,34 +23,32 @@ namespace UnityEngine
 		public WWW(string url)
 		{
 			this.url = url;
-			Task.Run(() => Fetch(url, cancel.Token));
+			Task.Run(() => Fetch(url));
 		}
 
-		async Task Fetch(string address, CancellationToken token)
+		async Task Fetch(string address)
 		{
 			try
 			{
 				if (Uri.TryCreate(address, UriKind.Absolute, out Uri uri) && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps))
 				{
-					using (HttpResponseMessage response = await client.GetAsync(uri, token))
+					using (HttpResponseMessage response = await client.GetAsync(uri))
 					{
-						data = await response.Content.ReadAsByteArrayAsync(token);
+						data = await response.Content.ReadAsByteArrayAsync();
 						if (!response.IsSuccessStatusCode) errorText = (int)response.StatusCode + " " + response.ReasonPhrase;
 					}
 				}
 				else
 				{
 					string path = uri != null && uri.IsFile ? uri.LocalPath : address;
-					data = await File.ReadAllBytesAsync(path, token);
+					data = await File.ReadAllBytesAsync(path);
 				}
 			}
 			catch (Exception e)
 			{
-				errorText = e is OperationCanceledException ? "Request aborted" : e.Message;
+				errorText = e.Message;
 			}
 			finally { done = true; }
 		}
-
-		public void Dispose() { cancel.Cancel(); }
 	}
 }
