@@ -24,7 +24,7 @@ public class AIEnemyHit : MonoBehaviour {
         // falls between 2 and 4 seconds.
         randomCooldown = Random.Range(attackCoolDown / 2, attackCoolDown);
         if (currentAttackTime <= randomCooldown)
-            currentAttackTime += Time.fixedDeltaTime;
+            currentAttackTime += Time.deltaTime;
     }
 
     public void Attack(){

@@ -19,7 +19,7 @@ public class CollectMoney : MonoBehaviour
 	{
 		if (other.gameObject.tag == "MyPlayer") {
 
-			if (PlayerPrefs.GetInt ("Sound") == 1) {
+			if (PlayerPrefs.GetInt ("Sound", 1) == 1) {
 
 				GetComponent<AudioSource> ().Play ();
 				
@@ -39,8 +39,8 @@ public class CollectMoney : MonoBehaviour
 		
 		}
 	
-		// Any collider reaching here, not only the player, removes the minimap marker.
-		if (GetComponent<bl_MiniMapItem> ()) {
+		// Only the player's collecting removes the minimap marker.
+		if (other.gameObject.tag == "MyPlayer" && GetComponent<bl_MiniMapItem> ()) {
 			GetComponent<bl_MiniMapItem> ().DestroyItem (true);
 			print ("Destroyed minimap item civillian");
 		}

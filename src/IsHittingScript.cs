@@ -10,9 +10,11 @@ public class IsHittingScript : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 	
-		// isHitting turns on while Attack1 is set and stays on for one second after it clears.
+		// isHitting turns on while Attack1 is set and stays on for one second after it clears; a
+		// new attack cancels the earlier attack's StopHit.
 		if(GetComponent<Animator>().GetBool("Attack1"))
 		{
+			StopAllCoroutines();
 			isHitting = true;
 			ifhit = true;
 

@@ -456,10 +456,9 @@ public void ActivatePoliceCar() {
 			if (PoliceVigo != null && PoliceVigo.activeInHierarchy) {
 				SetPoliceTarget (CurrentCar);
 			}
-			if (PlayerPrefs.GetInt ("Sound") == 1) {
+			if (PlayerPrefs.GetInt ("Sound", 1) == 1) {
 				CurrentCar.GetComponent<BRIDAVEX.VehicleAudio> ().enabled = true; 
 			}
-			CurrentCar.GetComponent<BRIDAVEX.VehicleAudio> ().enabled = true; 
 			CurrentCar.GetComponent<BRIDAVEX.VehicleController> ().enabled = true;
 			CurrentCar.GetComponent<BRIDAVEX.VehicleStandardInput> ().enabled = true;
 			HERO[1].GetComponent<TPSA_PlayerController> ().CanControll = false;
@@ -508,7 +507,7 @@ public void ActivatePoliceCar() {
 	/// </summary>
 	IEnumerator SetLights(bool isActive) {
 		yield return new WaitForSeconds (0.7f);
-		if (isActive == true && PlayerPrefs.GetInt("Sound")==1) {
+		if (isActive == true && PlayerPrefs.GetInt("Sound", 1)==1) {
 			CarStart.Play ();
 		}
 

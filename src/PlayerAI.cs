@@ -14,8 +14,8 @@ public class PlayerAI : MonoBehaviour {
 	
 	void OnTriggerStay(Collider col)
     { 
-		// canhit allows one hit per contact. It clears on the hit and is set again only when the
-		// enemy leaves the trigger while isHitting is still true.
+		// canhit allows one hit per contact. It clears on the hit and is set again when the enemy
+		// leaves the trigger.
 		if (col.gameObject.GetComponent<MyEnemyAI>() && transform.root.GetComponent<IsHittingScript>().isHitting && canhit)
         {
 			canhit = false;
@@ -27,7 +27,7 @@ public class PlayerAI : MonoBehaviour {
 
     void OnTriggerExit(Collider col)
     {
-		if (col.gameObject.GetComponent<MyEnemyAI>() && transform.root.GetComponent<IsHittingScript>().isHitting == true && !canhit)
+		if (col.gameObject.GetComponent<MyEnemyAI>() && !canhit)
         {
 			canhit = true;
 

@@ -63,8 +63,8 @@ public class PlayerHealth : MonoBehaviour {
       StartCoroutine(SetScreenBlood());
     }
 
-    // This sits outside the guard, so each call at zero health repeats HeroDie.
-    if (CurrentHealth <= 0)
+    // The hero dies once, on the first call at zero health.
+    if (CurrentHealth <= 0 && !Herodie)
     {
       print(" Current health is 0" + CurrentHealth);
       HeroDie();

@@ -31,7 +31,7 @@ public class RandomIdleAnim : MonoBehaviour
 				currentTime = 0f;
 				// The previous flag is cleared first, so only one random idle stays set.
 				gameObject.GetComponent<Animator>().SetBool(string.Concat("RandomIdle", lastIndex), false);
-				lastIndex = UnityEngine.Random.Range(0, 5);
+				lastIndex = UnityEngine.Random.Range(1, 5);
 				gameObject.GetComponent<Animator>().SetBool(string.Concat("RandomIdle", lastIndex), true);
 			}
 		}

@@ -171,6 +171,7 @@ public class ScriptManager : MonoBehaviour
                 SetCameraForCar(false);
                 break;
             case 6:
+            case 9:
                 DeActivateOther(Car);
                 SetStartPosition(player);
                 ActivateOther(gameUIContainer);
@@ -244,7 +245,7 @@ public class ScriptManager : MonoBehaviour
     void SetCameraForCar(bool Enable)
     {
         if (!Enable)
-            mainCam.transform.rotation = new Quaternion(0, 0, 0, 0);
+            mainCam.transform.rotation = Quaternion.identity;
     }
     void SetCarControls(bool Enable)
     {

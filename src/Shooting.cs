@@ -115,7 +115,7 @@ public class Shooting : MonoBehaviour
             // Health of 20 or below drops straight to zero.
             if (health - 20f > 0f)
             {
-                health -= 3f;
+                health -= Damage;
             }
             else
             {
@@ -129,7 +129,7 @@ public class Shooting : MonoBehaviour
 
 
         }
-        else if (health <= 0f)
+        if (health <= 0f && !die)
         {
             Die();
         }

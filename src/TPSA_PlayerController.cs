@@ -198,10 +198,9 @@ public class TPSA_PlayerController : MonoBehaviour
         else
         {
             PRigidBody.isKinematic = false;
-            // Normal movement: Y position and X/Z rotation are frozen and root motion drives the
-            // character. The manual gravity in FixedUpdate works through forces under these
-            // constraints.
-            PRigidBody.constraints = RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationZ;
+            // Normal movement: X/Z rotation is frozen and root motion drives the character. The
+            // manual gravity in FixedUpdate pulls it down through forces.
+            PRigidBody.constraints = RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationZ;
             PAnimator.applyRootMotion = true;
         }
 
@@ -397,7 +396,7 @@ public class TPSA_PlayerController : MonoBehaviour
     void OnAnimatorIK(int layerIndex)
     {
         // Use Look At IK only when is aiming or not pushing or not in cover
-        if ((IsPushing || IsInCover) && (!IsAimed || !IsAimedInCover))
+        if ((IsPushing || IsInCover) && (!IsAimed && !IsAimedInCover))
         {
             lookWeight = Mathf.Lerp(lookWeight ,0, Time.deltaTime * 2);
             PAnimator.SetLookAtWeight(lookWeight);
@@ -581,7 +580,7 @@ public class TPSA_PlayerController : MonoBehaviour
 
         // Repeats the attack lock from Update because ApplySpeed runs after that block and also
         // writes the rigidbody settings.
-        if (IsAttacking)
+        if (IsAttacking || PAnimator.GetCurrentAnimatorStateInfo(0).IsName("Attack") || PAnimator.GetCurrentAnimatorStateInfo(0).IsName("Attack2"))
         {
             PRigidBody.isKinematic = true;
             PRigidBody.constraints = RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotation;
@@ -591,7 +590,7 @@ public class TPSA_PlayerController : MonoBehaviour
         else
         {
             PRigidBody.isKinematic = false;
-            PRigidBody.constraints = RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationZ;
+            PRigidBody.constraints = RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationZ;
         }
 
         PAnimator.SetFloat("VerticalSpeed", CurrentSpeed);
@@ -1063,7 +1062,7 @@ public class TPSA_PlayerController : MonoBehaviour
         // cover is low and the player crouches.
         if (Physics.Raycast(pDown, PTransform.forward, out coverHit, .5f))
         {
-            if (!Physics.Raycast(pMiddle, PTransform.forward, out coverHit, .5f))
+            if (!Physics.Raycast(pMiddle, PTransform.forward, .5f))
             {
                 IsCrouched = true;
             }
@@ -1340,7 +1339,7 @@ public class TPSA_PlayerController : MonoBehaviour
             if (Physics.Raycast(prevPosition, dir, out hit, distance))
             {
                 PredictionLine.SetPosition(i, hit.point);
-                PredictionLine.SetVertexCount(i);
+                PredictionLine.SetVertexCount(i + 1);
                 break;
             }
             else
@@ -1693,7 +1692,7 @@ public class TPSA_PlayerController : MonoBehaviour
                 jumpHeight = PTransform.position.y + jumpHeight;
                 jumpType = type;
 
-                bool frontCollided = Physics.Raycast(middlePos, PTransform.forward, out hit, distanceRay);
+                bool frontCollided = Physics.Raycast(middlePos, PTransform.forward, distanceRay);
 
                 // JumpOver and StepUp need a clear chest ray, meaning a low obstacle. JumpWall
                 // needs the chest blocked and the head ray clear, and it adds 4.6.
@@ -1710,7 +1709,7 @@ public class TPSA_PlayerController : MonoBehaviour
                     return true;
                 }
 
-                bool topColided = Physics.Raycast(topPos, PTransform.forward, out hit, distanceRay);
+                bool topColided = Physics.Raycast(topPos, PTransform.forward, distanceRay);
 
                 if (!topColided && frontCollided && jumpType == "JumpWall")
                 {

@@ -247,15 +247,21 @@ public class TPSA_WeaponController : MonoBehaviour
         }
         else
         {
-            // With nothing selected, index 0 is tried; if that slot is not owned,
-            // SelectWeaponByIndex does nothing and the player stays unarmed.
-            SelectWeaponByIndex(0);
+            // With nothing selected, the first owned slot is selected.
+            for (int i = 0; i < Weapons.Length; i++)
+            {
+                if (Weapons[i].HasWeapon)
+                {
+                    SelectWeaponByIndex(i);
+                    return;
+                }
+            }
         }
     }
 
     /// <summary>
     /// Mirror of WeaponsForward: walks toward index 0, goes unarmed past the first owned weapon,
-    /// and from unarmed tries the last slot.
+    /// and from unarmed selects the last owned slot.
     /// </summary>
     void WeaponsBackward()
     {
@@ -291,7 +297,14 @@ public class TPSA_WeaponController : MonoBehaviour
         }
         else
         {
-            SelectWeaponByIndex(Weapons.Length - 1);
+            for (int i = Weapons.Length - 1; i >= 0; i--)
+            {
+                if (Weapons[i].HasWeapon)
+                {
+                    SelectWeaponByIndex(i);
+                    return;
+                }
+            }
         }
     }
 

@@ -517,7 +517,7 @@ public class EnemyJobsTests
 		Assert.True(gun.GetComponent<MeshRenderer>().enabled);
 		Host.Run(3f);
 		Assert.InRange(Vector3.Distance(s.transform.position, Hero.transform.position), 7.5f, 8f);
-		Assert.True(RunUntil(() => HeroHealth < 100f, 35f));
+		Assert.True(RunUntil(() => HeroHealth < 100f, 1f));
 
 		Hero.transform.position = new Vector3(0f, 0f, -40f);
 		Host.Run(0.1f);
@@ -574,18 +574,18 @@ public class EnemyJobsTests
 			x.DieEnemy();
 		Fire(true);
 		Assert.True(RunUntil(() => heli.healthBar.transform.localScale.y < 1f, 1f));
-		Assert.Equal(0.97f, heli.healthBar.transform.localScale.y, 4);
+		Assert.Equal(0.75f, heli.healthBar.transform.localScale.y, 4);
 		Assert.True(RunUntil(() => heli.die, 5f));
 		Host.SetButton("Fire1", false);
-		Assert.Equal(1, Scenes.WeaponController.CurrentSelectedWeapon.BulletsLeft);
+		Assert.Equal(26, Scenes.WeaponController.CurrentSelectedWeapon.BulletsLeft);
 		Assert.Null(heli.GetComponent<bl_MiniMapItem>().Icon);
 		Assert.True(heli.DestroyParticle.activeSelf);
 		Assert.True(heli.transform.FindChild("BlastSound").GetComponent<AudioSource>().enabled);
 		Vector3 pathAt = path.transform.position;
-		float health = HeroHealth, y = heli.transform.position.y;
+		float health = HeroHealth;
 		Host.Run(1f);
 		Assert.Equal(pathAt, path.transform.position);
-		Assert.True(heli.transform.position.y < y - 1f);
+		Assert.Equal(1f, heli.transform.position.y, 3);
 		Assert.Equal(health, HeroHealth);
 		Host.Run(4.1f);
 		Assert.False(heli.transform.FindChild("HelicopterIdle").GetComponent<AudioSource>().enabled);

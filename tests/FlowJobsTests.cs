@@ -479,7 +479,7 @@ public class FlowJobsTests
 		return c;
 	}
 
-	// 24: ScriptManager's mission scene, wired as its scene would be (eight level roots and spawn points, the car, ship and UI).
+	// 24: ScriptManager's mission scene, wired as its scene would be (nine level roots and spawn points, the car, ship and UI).
 	static ScriptManager Mission(int savedLevel, int unlocked = 1)
 	{
 		World.Fresh();
@@ -502,9 +502,9 @@ public class FlowJobsTests
 			GameObject manager = Go("GameManager");
 			manager.AddComponent<AudioSource>();
 			sm = manager.AddComponent<ScriptManager>();
-			sm.levels = new GameObject[8];
-			sm.spawnPoints = new GameObject[8];
-			for (int i = 0; i < 8; i++)
+			sm.levels = new GameObject[9];
+			sm.spawnPoints = new GameObject[9];
+			for (int i = 0; i < 9; i++)
 			{
 				sm.levels[i] = Go("Level" + (i + 1), null, false);
 				sm.spawnPoints[i] = Go("Spawn" + (i + 1));
@@ -568,6 +568,7 @@ public class FlowJobsTests
 	[Theory]
 	[InlineData(6, 6, 5, 7)]
 	[InlineData(4, 6, 4, 6)]
+	[InlineData(10, 10, 9, 10)]
 	public void MissionLevelShiftAndCompleteUnlock(int saved, int unlocked, int level, int unlockedAfter)
 	{
 		ScriptManager sm = Mission(saved, unlocked);
@@ -577,6 +578,7 @@ public class FlowJobsTests
 		Assert.Equal(unlockedAfter, PlayerPrefs.GetInt("UnlockedLevel"));
 		Host.Run(3.1f, 0.1f);
 		Assert.True(sm.levelCompleteContainer.activeSelf);
+		Assert.False(sm.levelfailed);
 	}
 
 	// 25

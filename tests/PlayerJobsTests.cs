@@ -205,6 +205,12 @@ public class PlayerJobsTests
 		Host.Press(KeyCode.C);
 		Host.Frame();
 		Assert.False(pc.IsCrouched);
+
+		// Past the ground's edge the player falls; on it, it stands.
+		Assert.Equal(0f, pc.transform.position.y);
+		pc.transform.position = new Vector3(600f, 0f, 0f);
+		Host.Run(0.5f);
+		Assert.True(pc.transform.position.y < -1f);
 	}
 
 	[Fact]
@@ -235,10 +241,12 @@ public class PlayerJobsTests
 	{
 		TPSA_PlayerController pc = Player(2);
 		Animator a = pc.PAnimator;
-		Box("Wall", new Vector3(0f, 0.5f, 0.6f), new Vector3(4f, 1f, 0.4f));
+		pc.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+		Box("Wall", new Vector3(0.6f, 0.5f, 0f), new Vector3(0.4f, 1f, 4f));
 		Host.Press(KeyCode.X);
 		Host.Frame();
 		Assert.True(pc.IsInCover && pc.IsCrouched && a.GetBool("StartCover") && a.GetBool("InCover"));
+		Assert.True(Vector3.Distance(Vector3.right, pc.transform.forward) < 0.01f);
 		a.Play("StartCover");
 		Host.Frame();
 		Assert.False(a.GetBool("StartCover"));
@@ -326,7 +334,8 @@ public class PlayerJobsTests
 	{
 		TPSA_PlayerController pc = Player(2);
 		Animator a = pc.PAnimator;
-		GameObject crate = Box("Crate", new Vector3(0f, 0.5f, 1f), new Vector3(2f, 1f, 0.6f));
+		pc.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+		GameObject crate = Box("Crate", new Vector3(1f, 0.5f, 0f), new Vector3(0.6f, 1f, 2f));
 		Host.Press(KeyCode.E);
 		Host.Frame();
 		Assert.False(a.GetBool("JumpOver"));
@@ -335,6 +344,7 @@ public class PlayerJobsTests
 		Host.Press(KeyCode.E);
 		Host.Frame();
 		Assert.True(a.GetBool("JumpOver"));
+		Assert.True(Vector3.Distance(Vector3.right, pc.transform.forward) < 0.01f);
 		a.Play("Jump");
 		Host.Run(0.1f);
 		Assert.Equal(0.15f, pc.PCollider.height);
@@ -499,11 +509,17 @@ public class PlayerJobsTests
 		Assert.True(w[0].WeaponGM.activeSelf);
 		Assert.False(w[1].WeaponGM.activeSelf);
 		Assert.Equal(0, Key(KeyCode.Alpha1));
-		Assert.Equal(0, Key(KeyCode.Alpha1));
+		Assert.Equal(2, Key(KeyCode.Alpha1));
+		Assert.Equal(0, Key(KeyCode.Alpha2));
 		Assert.Equal(1, Key(KeyCode.Alpha2));
 		Assert.Equal(2, Key(KeyCode.Alpha2));
 		Assert.Equal(0, Key(KeyCode.Alpha2));
 		Assert.False(w[1].WeaponGM.activeSelf);
+		// Unarmed with only the middle slot owned, either key reaches it.
+		w[0].HasWeapon = false;
+		Assert.Equal(2, Key(KeyCode.Alpha2));
+		Assert.Equal(0, Key(KeyCode.Alpha2));
+		Assert.Equal(2, Key(KeyCode.Alpha1));
 
 		PickUp(Pickable(TPSA_Object.Type.Weapon, 3));
 		Assert.Equal(3, pc.WeaponId);

@@ -53,6 +53,7 @@ namespace UnityEngine
 			if (routine == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
 			return Host.StartCoroutine(this, routine);
 		}
+		public void StopAllCoroutines() { Host.StopCoroutines(c => c.owner == this); }
 
 		public void Invoke(string methodName, float time) { Host.invokes.Add(new Host.Invocation { owner = this, methodName = methodName, at = Time.time + time }); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Host.invokes.Add(new Host.Invocation { owner = this, methodName = methodName, at = Time.time + time, repeat = repeatRate }); }

@@ -41,6 +41,10 @@ namespace UnityEngine
 		{
 			return Cast(origin, direction, maxDistance, layerMask, out hitInfo);
 		}
+		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		{
+			return Cast(origin, direction, maxDistance, layerMask, out _);
+		}
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 		{
 			return Cast(ray.origin, ray.direction, maxDistance, layerMask, out hitInfo);
@@ -119,6 +123,25 @@ namespace UnityEngine
 			}
 			float best = PointBoxDistance(a + (b - a) * ((lo + hi) * 0.5f), min, max);
 			return Math.Min(best, Math.Min(PointBoxDistance(a, min, max), PointBoxDistance(b, min, max)));
+		}
+
+		// How far a body may drop (`drop` is negative) before one of its solid colliders lands on the top of a
+		// solid collider with no body below it; a collider that reaches through such a top holds the body there.
+		internal static float Drop(Rigidbody body, float drop)
+		{
+			foreach (Collider own in body.gameObject.GetComponents<Collider>())
+			{
+				if (own == null || !own.enabled || own.isTrigger) continue;
+				Bounds a = own.bounds;
+				foreach (Collider c in LiveColliders())
+				{
+					if (c.isTrigger || c.attachedRigidbody != null) continue;
+					Bounds b = c.bounds;
+					bool under = a.min.x <= b.max.x && a.max.x >= b.min.x && a.min.z <= b.max.z && a.max.z >= b.min.z;
+					if (under && a.max.y > b.max.y) drop = Math.Max(drop, Math.Min(0f, b.max.y - a.min.y));
+				}
+			}
+			return drop;
 		}
 
 		static List<Collider> LiveColliders()

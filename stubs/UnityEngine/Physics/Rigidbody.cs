@@ -1,4 +1,4 @@
-// Stand-in for the engine (not the engine): a rigid body integrated each fixed step, without contact response.
+// Stand-in for the engine (not the engine): a rigid body integrated each fixed step; its only contact response is landing on a collider with no body.
 using System;
 
 namespace UnityEngine
@@ -51,8 +51,11 @@ namespace UnityEngine
 			if ((c & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0f;
 			if ((c & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0f;
 			if ((c & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0f;
+			Vector3 step = v * dt;
+			float drop = v.y < 0f ? Physics.Drop(this, step.y) : step.y;
+			if (drop > step.y) { step.y = drop; v.y = 0f; }
 			velocityValue = v;
-			if (v != Vector3.zero) transform.position += v * dt;
+			if (step != Vector3.zero) transform.position += step;
 		}
 	}
 }
