@@ -318,7 +318,7 @@ public static class Scenes
 
 		GameObject player = Make("Player", null, 0f, 0f, 0f, "Player");
 		Rigidbody body = player.AddComponent<Rigidbody>();
-		body.mass = 70f;
+		body.useGravity = false;
 		body.constraints = RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationZ;
 		CapsuleCollider capsule = player.AddComponent<CapsuleCollider>();
 		capsule.center = new Vector3(0f, 1f, 0f);

@@ -349,8 +349,16 @@ public class PlayerJobsTests
 		Host.Run(0.1f);
 		Assert.Equal(0.15f, pc.PCollider.height);
 		Assert.False(a.GetBool("JumpOver"));
-		Host.Run(0.6f);
+		// The lift holds the hero up until 65% of the Jump state; then it lands on the Ground's top.
+		for (int i = 0; i < 10; i++)
+		{
+			Host.Run(0.05f);
+			Assert.True(pc.transform.position.y >= 0f);
+		}
+		Host.Run(0.1f);
 		Assert.Equal(2f, pc.PCollider.height);
+		Host.Run(1f);
+		Assert.Equal(0f, pc.transform.position.y, 2);
 	}
 
 	[Fact]
