@@ -268,14 +268,14 @@ public class EnemyShooting : MonoBehaviour {
 	void CreateMuzzle ()
 	{
 		//instantiate muzzle
-		GameObject tempMuzzle = Instantiate(muzzle, muzzlePoint.position, muzzle.transform.rotation) as GameObject;
+		GameObject tempMuzzle = Instantiate(muzzle, muzzlePoint.position, muzzle.transform.rotation);
 		Destroy (tempMuzzle, 0.3f);
 	}
 	
 	void CreateBullet(Vector3 targetDir)
 	{
 		//instantiate bullet and add for to it with shooting direction
-		GameObject tempBullet = Instantiate(bullet, origin.position, muzzle.transform.rotation) as GameObject;
+		GameObject tempBullet = Instantiate(bullet, origin.position, muzzle.transform.rotation);
 		// VelocityChange ignores mass. targetDir is not normalized, so bullet speed grows with
 		// distance to the target.
 		tempBullet.GetComponent<Rigidbody>().AddForce(targetDir * force, ForceMode.VelocityChange);
@@ -325,7 +325,7 @@ public class EnemyShooting : MonoBehaviour {
 	
 	void BloodEffect()
 	{
-		GameObject tempBlood = Instantiate(bloodObj, transform.position + new Vector3(0,0.8f,0),transform.rotation) as GameObject;
+		GameObject tempBlood = Instantiate(bloodObj, transform.position + new Vector3(0,0.8f,0),transform.rotation);
 		Destroy (tempBlood, 2f);
 	}
 }

@@ -34,8 +34,8 @@ public class Generate_Prisoner : MonoBehaviour {
 
 	void Awake(){
 
-		GM = FindObjectOfType<MyGameManager>().GetComponent<MyGameManager>();
-		UIM = FindObjectOfType<UIManager>().GetComponent<UIManager>();
+		GM = FindObjectOfType<MyGameManager>();
+		UIM = FindObjectOfType<UIManager>();
 
 		
 	}
@@ -60,7 +60,7 @@ public class Generate_Prisoner : MonoBehaviour {
 			float d = Vector3.Distance(GM.HERO[1].transform.position, obj.transform.position);
 			if(d < 25f ){
 
-				obj.GetComponent<NavAgentMove>().FollowObject = GM.HERO[1];
+				obj.FollowObject = GM.HERO[1];
 
 			}
 
@@ -234,7 +234,7 @@ public class Generate_Prisoner : MonoBehaviour {
 		yield return new WaitForSeconds(0f);
 
 		prisoner = EnemyHand;
-		GameObject obj = (GameObject)Instantiate(prisoner, PrisPos[i].transform.position, PrisPos[i].transform.rotation);
+		GameObject obj = Instantiate(prisoner, PrisPos[i].transform.position, PrisPos[i].transform.rotation);
 		
 		i++;
 		if(i < PrisPos.Length){
@@ -250,7 +250,7 @@ public class Generate_Prisoner : MonoBehaviour {
 
 		MaleM = EnemyPolice;
 		
-		GameObject obj = (GameObject)Instantiate(MaleM, MenPos[i].transform.position, MenPos[i].transform.rotation);
+		GameObject obj = Instantiate(MaleM, MenPos[i].transform.position, MenPos[i].transform.rotation);
 		
 		
 		i++;
@@ -267,7 +267,7 @@ public class Generate_Prisoner : MonoBehaviour {
 		
 		FemaleM = EnemyGangster;
 		
-		GameObject obj = (GameObject)Instantiate(FemaleM, FemalePos[i].transform.position, FemalePos[i].transform.rotation);
+		GameObject obj = Instantiate(FemaleM, FemalePos[i].transform.position, FemalePos[i].transform.rotation);
 		
 		
 		

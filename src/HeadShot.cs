@@ -21,7 +21,7 @@ public class HeadShot : MonoBehaviour {
 			print("Head-Shot Called!");
 			transform.root.GetComponent<MyEnemyAI>().EnemyDamage(100f);
 			transform.root.GetComponent<MyEnemyAI>().DieEnemy();
-			temp = Instantiate (HeadShotText, transform.position, transform.rotation) as GameObject; 
+			temp = Instantiate (HeadShotText, transform.position, transform.rotation); 
 			Destroy(temp,3f);
 		}
 	}

@@ -167,7 +167,7 @@ public class MyEnemyAI : MonoBehaviour {
 			// Unparenting keeps the money in the scene after the Destroy at 6 seconds, which comes
 			// 2 seconds after this runs.
 			Money.transform.parent = null;
-			GameObject mParticle = Instantiate (moneyParticle, Money.transform.position, Money.transform.rotation) as GameObject;
+			GameObject mParticle = Instantiate (moneyParticle, Money.transform.position, Money.transform.rotation);
 			mParticle.transform.parent = Money.transform;
 		}
 	}
@@ -183,7 +183,7 @@ public class MyEnemyAI : MonoBehaviour {
 			// Distance is measured from the hero, not from this enemy.
 			if(distance < 15)
 			{
-				GOs.GetComponent<NavAgentMove>().FollowObject = GM.HERO[1];
+				GOs.FollowObject = GM.HERO[1];
 			}
 			
 			print ("Distance:  " + distance);

@@ -93,7 +93,7 @@ public class PELDERIXAdsServer : MonoBehaviour {
 		XmlNodeList list = xmlAds.GetElementsByTagName ("crosspromoId");
 		// Returns on the first "crosspromoId" element; an empty string when there are none.
 		for (int i = 0; i < list.Count; i++) {
-			return list [i].Value + list [i].ChildNodes.Item(0).InnerText.ToString();
+			return list [i].Value + list [i].ChildNodes.Item(0).InnerText;
 		}
 		return string.Empty;
 	}

@@ -44,11 +44,11 @@ public class PlayerAI : MonoBehaviour {
 
         // Integer Random.Range(0,3) yields 0, 1 or 2, so particlesList and soundList need at least
         // three entries.
-        GameObject particles = (GameObject)_particleList.GetComponent<AssignPArticleList>().particlesList[Random.Range(0,3)].gameObject;
-		GameObject bloodParticle = (GameObject)_particleList.GetComponent<AssignPArticleList>().bloodParticle;
+        GameObject particles = _particleList.GetComponent<AssignPArticleList>().particlesList[Random.Range(0,3)].gameObject;
+		GameObject bloodParticle = _particleList.GetComponent<AssignPArticleList>().bloodParticle;
 
-		GameObject clone = Instantiate(particles, pos, col.transform.rotation) as GameObject;
-		GameObject clone2 = Instantiate(bloodParticle, pos, col.transform.rotation) as GameObject;
+		GameObject clone = Instantiate(particles, pos, col.transform.rotation);
+		GameObject clone2 = Instantiate(bloodParticle, pos, col.transform.rotation);
 
 		_particleList.GetComponent<AssignPArticleList>().HitSound.clip = _particleList.GetComponent<AssignPArticleList> ().soundList [Random.Range (0, 3)];
 		_particleList.GetComponent<AssignPArticleList>().HitSound.Play();

@@ -74,7 +74,7 @@ public class Shooting : MonoBehaviour
     void InstantiatePrefab(GameObject prefab, Transform origins, Vector3 direction)
     {
 
-        GameObject newPrefab = Instantiate(prefab, origins.position, Quaternion.identity) as GameObject;
+        GameObject newPrefab = Instantiate(prefab, origins.position, Quaternion.identity);
 
         if (newPrefab.GetComponent<Rigidbody>())
         {

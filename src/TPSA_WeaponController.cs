@@ -564,7 +564,7 @@ public class TPSA_WeaponController : MonoBehaviour
         Quaternion rotation = CurrentSelectedWeapon.MuzzleFlashPosition.transform.rotation;
         Vector3 pos = CurrentSelectedWeapon.MuzzleFlashPosition.transform.position;
 
-        GameObject muzzle = (GameObject)Instantiate(CurrentSelectedWeapon.MuzzleFlash, pos, rotation);
+        GameObject muzzle = Instantiate(CurrentSelectedWeapon.MuzzleFlash, pos, rotation);
         TPSA_Utils.SetParentToObject(muzzle, CurrentSelectedWeapon.MuzzleFlashPosition);
     }
 
@@ -580,7 +580,7 @@ public class TPSA_WeaponController : MonoBehaviour
 
         // The casing spawns 0.2 units above the weapon with a random orientation and is pushed to
         // the right of CapsulePosition, or of the weapon when that is unset.
-        GameObject obj = (GameObject)Instantiate(CurrentSelectedWeapon.Capsule, CurrentSelectedWeapon.Weapon.position + new Vector3(0, 0.2f, 0), UnityEngine.Random.rotation);
+        GameObject obj = Instantiate(CurrentSelectedWeapon.Capsule, CurrentSelectedWeapon.Weapon.position + new Vector3(0, 0.2f, 0), UnityEngine.Random.rotation);
         if (CurrentSelectedWeapon.CapsulePosition == null)
         {
             obj.GetComponent<Rigidbody>().AddForce(CurrentSelectedWeapon.Weapon.right * (CurrentSelectedWeapon.CapsuleForce + UnityEngine.Random.Range(1, 50)));
@@ -784,7 +784,7 @@ public class TPSA_WeaponController : MonoBehaviour
         // object so it follows it when it moves.
         Quaternion rot = Quaternion.FromToRotation(Vector3.up, hit.normal);
         Vector3 pos = hit.point;
-        GameObject gmobj = (GameObject)Instantiate(particle, pos, rot);
+        GameObject gmobj = Instantiate(particle, pos, rot);
         gmobj.transform.parent = hit.transform;
         return gmobj;
     }
@@ -934,7 +934,7 @@ public class TPSA_WeaponController : MonoBehaviour
             Ray ray = PController.PCamera.CameraObject.ViewportPointToRay(new Vector3((0.5f + UnityEngine.Random.Range(-CurrentSelectedWeapon.Accuracy, CurrentSelectedWeapon.Accuracy)), (0.5f + UnityEngine.Random.Range(-CurrentSelectedWeapon.Accuracy, CurrentSelectedWeapon.Accuracy)), 0));
             Physics.Raycast(ray, out hit, CurrentSelectedWeapon.ShootRange);
 
-            GameObject go = (GameObject)Instantiate(CurrentSelectedWeapon.PhysicsFireObject, CurrentSelectedWeapon.PhysicsFireObjectPosition.position, CurrentSelectedWeapon.PhysicsFireObjectPosition.rotation);
+            GameObject go = Instantiate(CurrentSelectedWeapon.PhysicsFireObject, CurrentSelectedWeapon.PhysicsFireObjectPosition.position, CurrentSelectedWeapon.PhysicsFireObjectPosition.rotation);
 
             TPSA_PhysicsFireObject phyObj = go.GetComponent<TPSA_PhysicsFireObject>();
             phyObj.DamageInformation = dmg;
@@ -960,7 +960,7 @@ public class TPSA_WeaponController : MonoBehaviour
         dmg.Damage = CurrentSelectedWeapon.Damage;
         dmg.Power = CurrentSelectedWeapon.Power;
 
-        GameObject go = (GameObject)Instantiate(CurrentSelectedWeapon.PhysicsFireObject, CurrentSelectedWeapon.PhysicsFireObjectPosition.position, CurrentSelectedWeapon.PhysicsFireObjectPosition.rotation);
+        GameObject go = Instantiate(CurrentSelectedWeapon.PhysicsFireObject, CurrentSelectedWeapon.PhysicsFireObjectPosition.position, CurrentSelectedWeapon.PhysicsFireObjectPosition.rotation);
 
         TPSA_PhysicsFireObject phyObj = go.GetComponent<TPSA_PhysicsFireObject>();
         phyObj.DamageInformation = dmg;
@@ -972,7 +972,7 @@ public class TPSA_WeaponController : MonoBehaviour
         // state. An impulse changes velocity by force divided by mass, so with mass 1 it leaves at
         // exactly GetStartingVelocity. It is not registered in physicsObjects, so FixedUpdate adds
         // no force.
-        rb.GetComponent<Rigidbody>().velocity = Vector3.zero;
-        rb.GetComponent<Rigidbody>().AddForce(PController.GetStartingVelocity(), ForceMode.Impulse);
+        rb.velocity = Vector3.zero;
+        rb.AddForce(PController.GetStartingVelocity(), ForceMode.Impulse);
     }
 }

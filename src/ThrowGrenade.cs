@@ -65,7 +65,7 @@ public class ThrowGrenade : MonoBehaviour {
 		GameObject grenadeN = Instantiate(
 			/*Which grenadeDown object*/grenade, 
 			/*Where it instantiates*/transform.position+new Vector3(0.5f,2.2f,0), 
-			/*With what rotation*/Quaternion.identity) as GameObject;
+			/*With what rotation*/Quaternion.identity);
 
 		grenadeN.SetActive (true);
 
