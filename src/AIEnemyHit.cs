@@ -29,7 +29,7 @@ public class AIEnemyHit : MonoBehaviour {
 
     public void Attack(){
         // if hero has died, don't attack
-        if (GameObject.Find("Player") && GameObject.Find("Player").GetComponent<Animator>().GetBool("PersonDead") == true)
+        if (GameObject.Find("Player") && GameObject.Find("Player").GetComponent<Animator>().GetBool("PersonDead"))
             return;
         // Enemies with a bat never attack through this method.
         if (!hasBat){

@@ -19,7 +19,7 @@ public class IsHittingScript : MonoBehaviour {
 			ifhit = true;
 
 		}		
-		else if(ifhit == true)
+		else if(ifhit)
 		{
 			// ifhit makes sure only one StopHit starts per attack.
 			StartCoroutine(StopHit());

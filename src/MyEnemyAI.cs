@@ -55,7 +55,7 @@ public class MyEnemyAI : MonoBehaviour {
 		else
 		{
 
-			if (isDead == false)
+			if (!isDead)
 			{
 
 			if(CurrentHealth>0)
@@ -110,7 +110,7 @@ public class MyEnemyAI : MonoBehaviour {
 
 	public void DieEnemy()
 	{
-		if (isDead == false)
+		if (!isDead)
 		{
 			
 			if(GetComponent<NavAgentMove>())

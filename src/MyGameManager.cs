@@ -84,7 +84,7 @@ public class MyGameManager : MonoBehaviour {
     {
       MSKBike[i].SetActive(isActive);
     }
-    if (isActive == true) {
+    if (isActive) {
       MiniMap.GetComponent<bl_MiniMap>().m_Target = MSKBike[1];
     }
 
@@ -100,18 +100,18 @@ public class MyGameManager : MonoBehaviour {
 
 	  // Snaps the hero to the level StartPoint only when no car is driven. StartPoint must
 	  // already be set by GetStartPoints, which is why Start calls it first.
-	  if (isActive == true && !CarActivated) 
+	  if (isActive && !CarActivated) 
 	  {  // when car is not active
 		  HERO [1].transform.position = StartPoint.transform.position;
 		  HERO [1].transform.rotation = StartPoint.transform.rotation;
 
 	  }
-    if (isActive == true) {
+    if (isActive) {
       MiniMap.GetComponent<bl_MiniMap>().m_Target = CamTarget;
     }
 
 	  // The camera script is switched off here but never switched back on by this method.
-	  if (isActive == false) {
+	  if (!isActive) {
 		 TPSCam.GetComponent<TPSA_PlayerCamera>().enabled = isActive;
 	  }
 
@@ -157,7 +157,7 @@ public void ActivatePoliceCar() {
 			MYCAR [i].SetActive (isActive);
 		}
 
-	    if (isActive == true && CurrentCar.gameObject != null) {
+	    if (isActive && CurrentCar.gameObject != null) {
 
 			// CarNum indexes both the vehicle manager's list and CityCars, so both need the same
 			// order.
@@ -347,7 +347,7 @@ public void ActivatePoliceCar() {
 		HeroRender.SetActive (active);
 	HERO[2].SetActive(active);
 		HERO[0].GetComponent<Camera>().enabled = active;
-		if (active == false) {
+		if (!active) {
 			HERO[0].GetComponent<TPSA_PlayerCamera> ().CanControll = active;
 		} else {
 			yield return new WaitForSeconds (0.5f);
@@ -362,12 +362,12 @@ public void ActivatePoliceCar() {
 	/// prisoner generator, and every call hides the level hints.
 	/// </summary>
 	void SetMethodsWithLevels() {
-		if (StoryDone == true && CurrentLevel == 0) {
+		if (StoryDone && CurrentLevel == 0) {
 			Levels [CurrentLevel - 1].transform.FindChild ("EndPoint").gameObject.SetActive (true);
 		}
         if (CurrentLevel == 3 || CurrentLevel == 5 || CurrentLevel == 7 || CurrentLevel == 8 || CurrentLevel ==9)
         {
-            if (EnemyGenerator.GetComponent<Generate_Prisoner>().enabled == false)
+            if (!EnemyGenerator.GetComponent<Generate_Prisoner>().enabled)
             {
                 EnemyGenerator.GetComponent<Generate_Prisoner>().enabled = true;
             }
@@ -398,7 +398,7 @@ public void ActivatePoliceCar() {
     IEnumerator SetMskPlayer()
     {
         yield return new WaitForSeconds(2.0f);
-        if (HERO[2].activeInHierarchy == true)
+        if (HERO[2].activeInHierarchy)
         {
             ActivateMSKBike(true);
 			MSKActivated = true;
@@ -442,7 +442,7 @@ public void ActivatePoliceCar() {
 
 		}
 		yield return new WaitForSeconds (2.0f);
-		if (MYCAR [1].activeSelf == false) {
+		if (!MYCAR [1].activeSelf) {
 			print ("Car Activated!");
 			CarActivated =true;
 			ActivateCar (true);
@@ -467,13 +467,13 @@ public void ActivatePoliceCar() {
 		
 			// On level 5 the end point opens only when the car is entered while WeaponChange is
 			// showing.
-			if (CurrentLevel == 5 && WeaponChange.activeInHierarchy == true) {
+			if (CurrentLevel == 5 && WeaponChange.activeInHierarchy) {
 				Levels [CurrentLevel - 1].transform.FindChild ("EndPoint").gameObject.SetActive (true);
 
 			}
 		}
 
-		else if (MYCAR [1].activeSelf == true) {
+		else if (MYCAR [1].activeSelf) {
 			print ("Hero Activated!");
 			FadeInImg.SetActive (true);
 			StartCoroutine (SetHero(true));
@@ -507,7 +507,7 @@ public void ActivatePoliceCar() {
 	/// </summary>
 	IEnumerator SetLights(bool isActive) {
 		yield return new WaitForSeconds (0.7f);
-		if (isActive == true && PlayerPrefs.GetInt("Sound", 1)==1) {
+		if (isActive && PlayerPrefs.GetInt("Sound", 1)==1) {
 			CarStart.Play ();
 		}
 

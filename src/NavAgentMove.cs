@@ -20,7 +20,7 @@ public class NavAgentMove : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-    if (police == false)
+    if (!police)
     {
       
       if (Input.GetMouseButtonDown(0))

@@ -4,10 +4,6 @@ public class PolicePrefatHit : MonoBehaviour
 {
 	private GameObject FollowObject;
 
-	public PolicePrefatHit()
-	{
-	}
-
 	private void Start()
 	{
 	}

@@ -10,10 +10,6 @@ public class RandomIdleAnim : MonoBehaviour
 	/// </summary>
 	private float currentTime = 5f;
 
-	public RandomIdleAnim()
-	{
-	}
-
 	private void Start()
 	{
 	}
@@ -30,9 +26,9 @@ public class RandomIdleAnim : MonoBehaviour
 			{
 				currentTime = 0f;
 				// The previous flag is cleared first, so only one random idle stays set.
-				gameObject.GetComponent<Animator>().SetBool(string.Concat("RandomIdle", lastIndex), false);
+				gameObject.GetComponent<Animator>().SetBool("RandomIdle" + lastIndex, false);
 				lastIndex = UnityEngine.Random.Range(1, 5);
-				gameObject.GetComponent<Animator>().SetBool(string.Concat("RandomIdle", lastIndex), true);
+				gameObject.GetComponent<Animator>().SetBool("RandomIdle" + lastIndex, true);
 			}
 		}
 		else

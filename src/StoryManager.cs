@@ -110,7 +110,7 @@ public class StoryManager : MonoBehaviour
         for (int i = 0; i < text.Length; i++)
         {
             gradualText += text[i];
-            obj.text = gradualText + string.Empty;
+            obj.text = gradualText;
             yield return new WaitForSeconds(speed);
             // An empty line never enters this loop, so the button stays disabled.
             if (i == text.Length-1)

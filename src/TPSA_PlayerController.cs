@@ -648,7 +648,7 @@ public class TPSA_PlayerController : MonoBehaviour
             fall = true;
         }
 
-        if (fall == true && wasFalling == false)
+        if (fall && !wasFalling)
         {
             wasFalling = true;
         }
@@ -1332,7 +1332,6 @@ public class TPSA_PlayerController : MonoBehaviour
             float distance = Vector3.Distance(trajectoryPoint, prevPosition);
 
             RaycastHit hit;
-            hit = new RaycastHit();
 
             // Each consecutive pair of points is tested as a short ray, so collisions between
             // samples are still caught.
@@ -1383,7 +1382,7 @@ public class TPSA_PlayerController : MonoBehaviour
     public static Vector3 GetTrajectoryVelocity(Vector3 startingPosition, Vector3 targetPosition, float lob, Vector3 gravity)
     {
         float physicsTimestep = Time.fixedDeltaTime;
-        float airTime = Mathf.Ceil((1 / physicsTimestep));
+        float airTime = Mathf.Ceil(1 / physicsTimestep);
         float lobSteps = lob * airTime;
         Vector3 stepGravity = physicsTimestep * physicsTimestep * gravity;
         Vector3 castTarget = targetPosition;
@@ -1795,7 +1794,7 @@ public class TPSA_PlayerController : MonoBehaviour
 
             // The collider is shrunk to 0.15 for the first 30% of the vault so it clears the
             // obstacle. From 60% on it is restored and rotation returns.
-            if ((time > 0 && time < .3f))
+            if (time > 0 && time < .3f)
             {
                 PCollider.height = .15f;
             }

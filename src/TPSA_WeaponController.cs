@@ -83,7 +83,7 @@ public class TPSA_WeaponController : MonoBehaviour
             {
                 // Zoom is a fixed 8-degree field of view, applied only while aiming with a
                 // scope-capable weapon and ActivateScope set.
-                PController.PCamera.CameraObject.fieldOfView = (8);
+                PController.PCamera.CameraObject.fieldOfView = 8;
             }
             else
             {
@@ -851,19 +851,19 @@ public class TPSA_WeaponController : MonoBehaviour
                     // effects or sounds.
                     if (hit.collider != null && hit.collider.tag != null && hit.collider.tag != string.Empty && hit.collider.tag != "Untagged")
                     {
-                        MonoBehaviour.print("Collider name is :" + hit.collider.name);
+                        print("Collider name is :" + hit.collider.name);
                         // Enemy-tagged targets take damage through MyEnemyAI here and also through
                         // ReceiveDamage below.
                         if (hit.collider.tag == "Enemy")
                         {
                             if (hit.collider.GetComponent<MyEnemyAI>())
                                 hit.collider.GetComponent<MyEnemyAI>().EnemyDamage(CurrentSelectedWeapon.Damage);
-                            MonoBehaviour.print("Enemy Damage by Gun Shoot");
+                            print("Enemy Damage by Gun Shoot");
                         }
                         if (hit.collider.tag == "HeadShot")
                         {
                             hit.collider.GetComponent<HeadShot>().EnemyDamage(CurrentSelectedWeapon.Damage);
-                            MonoBehaviour.print("Enemy Damage by Gun Shoot HeadShot");
+                            print("Enemy Damage by Gun Shoot HeadShot");
                         }
 
 

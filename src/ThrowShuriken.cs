@@ -3,10 +3,6 @@ using UnityEngine;
 
 public class ThrowShuriken : MonoBehaviour
 {
-	public ThrowShuriken()
-	{
-	}
-
 	private void Start()
 	{
 	}
@@ -16,7 +12,7 @@ public class ThrowShuriken : MonoBehaviour
 		// A single push along the shuriken's own forward axis; a shuriken that never reaches the
 		// player is destroyed after six seconds.
 		GetComponent<Rigidbody>().AddRelativeForce(Vector3.forward * 130f);
-		UnityEngine.Object.Destroy(base.gameObject, 6f);
+		Destroy(gameObject, 6f);
 	}
 
 	private void OnTriggerEnter(Collider col)
@@ -24,7 +20,7 @@ public class ThrowShuriken : MonoBehaviour
 		if (col.tag == "Player")
 		{
 			col.GetComponent<PlayerHealth>().TakeDamage(10f);
-			UnityEngine.Object.Destroy(base.gameObject);
+			Destroy(gameObject);
 		}
 	}
 }

@@ -17,6 +17,6 @@ public class TriggerEnterCheck : MonoBehaviour {
 	/// </summary>
 	void OnCollisionEnter(Collision col)
 	{
-		print(string.Empty + col.gameObject.name);
+		print(col.gameObject.name);
 	}
 }
