@@ -1355,9 +1355,7 @@ public class TPSA_PlayerController : MonoBehaviour
     /// <returns></returns>
     private Vector3 GetTargetPosition()
     {								
-		Vector3 targetPosition = new Vector3(PCamera.AimTarget.position.x, PCamera.AimTarget.position.y + 1.8f, PCamera.AimTarget.position.z + 2.8f);
-		
-		return targetPosition;
+		return new Vector3(PCamera.AimTarget.position.x, PCamera.AimTarget.position.y + 1.8f, PCamera.AimTarget.position.z + 2.8f);
 	}
 
     /// <summary>
@@ -1385,12 +1383,10 @@ public class TPSA_PlayerController : MonoBehaviour
         float airTime = Mathf.Ceil(1 / physicsTimestep);
         float lobSteps = lob * airTime;
         Vector3 stepGravity = physicsTimestep * physicsTimestep * gravity;
-        Vector3 castTarget = targetPosition;
-        Vector3 castStart = startingPosition;
 
         // Rearranges the step formula for the per-step displacement: (target - start - (n*n + n)/2
         // * g*dt*dt) / n. The next line divides by dt to turn it into units per second.
-        Vector3 vel = (castStart + ((lobSteps * lobSteps + lobSteps) * stepGravity) / 2.0f - castTarget) * -1.0f / lobSteps;
+        Vector3 vel = (startingPosition + ((lobSteps * lobSteps + lobSteps) * stepGravity) / 2.0f - targetPosition) * -1.0f / lobSteps;
 
         vel /= physicsTimestep;
         return vel;
@@ -2083,8 +2079,7 @@ public class TPSA_PlayerController : MonoBehaviour
     /// <returns></returns>
     private int currentStateInfoTag(int layer)
     {
-        int tag = PAnimator.GetCurrentAnimatorStateInfo(layer).tagHash;
-        return tag;
+        return PAnimator.GetCurrentAnimatorStateInfo(layer).tagHash;
     }
 
     /// <summary>
@@ -2094,8 +2089,7 @@ public class TPSA_PlayerController : MonoBehaviour
     /// <returns></returns>
     private float currentAnimationTime(int layer)
     {
-        float time = PAnimator.GetCurrentAnimatorStateInfo(layer).normalizedTime;
-        return time;
+        return PAnimator.GetCurrentAnimatorStateInfo(layer).normalizedTime;
     }
 
     /// <summary>

@@ -216,8 +216,7 @@ public class TPSA_WeaponController : MonoBehaviour
         if (HasWeaponSelected())
         {
             int length = Weapons.Length;
-            int currServerIndex = GetCurrentWeaponIndex();
-            int nextServerIndex = currServerIndex + 1;
+            int nextServerIndex = GetCurrentWeaponIndex() + 1;
 
             DeactivateSelectedWeapon();
 
@@ -267,8 +266,7 @@ public class TPSA_WeaponController : MonoBehaviour
     {
         if (HasWeaponSelected())
         {
-            int currServerIndex = GetCurrentWeaponIndex();
-            int prevServerIndex = currServerIndex - 1;
+            int prevServerIndex = GetCurrentWeaponIndex() - 1;
             print("Previos weapon: number :" + prevServerIndex);
 
             DeactivateSelectedWeapon();
