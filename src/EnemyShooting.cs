@@ -140,13 +140,13 @@ public class EnemyShooting : MonoBehaviour {
 		Vector3 targetDir = target.position - transform.position;
 		// The ray starts at origin, but its direction is measured from this body, so it runs
 		// parallel to the line from body to target. Its length is fixed at 30 whatever range is.
-		Vector3 targetDir2 = origin.position;
+		Vector3 rayStart = origin.position;
 		//face to the player
 		transform.LookAt(target);
 		RaycastHit hit;
-		if (Physics.Raycast(targetDir2, targetDir, out hit, 30f))
+		if (Physics.Raycast(rayStart, targetDir, out hit, 30f))
 		{
-			Debug.DrawRay (targetDir2, targetDir);
+			Debug.DrawRay (rayStart, targetDir);
 			//play shooting animation
 			anim.SetBool("shoot",true);
 			//check if shoot animation method is playing

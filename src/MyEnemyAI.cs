@@ -176,14 +176,14 @@ public class MyEnemyAI : MonoBehaviour {
 	{
 		NavAgentMove[] mylist = (NavAgentMove[])FindObjectsOfType(typeof(NavAgentMove));
 		
-		foreach(NavAgentMove GOs in mylist)
+		foreach(NavAgentMove agent in mylist)
 		{
-			float distance = Vector3.Distance(GM.HERO[1].transform.position , GOs.transform.position);
+			float distance = Vector3.Distance(GM.HERO[1].transform.position , agent.transform.position);
 			
 			// Distance is measured from the hero, not from this enemy.
 			if(distance < 15)
 			{
-				GOs.FollowObject = GM.HERO[1];
+				agent.FollowObject = GM.HERO[1];
 			}
 			
 			print ("Distance:  " + distance);

@@ -27,13 +27,13 @@ public class PainFade : MonoBehaviour
         GetComponent<GUITexture>().color = col;
 
         alpha = Mathf.Clamp01(alpha);
-        float startTime = 0;
-        while (startTime < fadeLength)
+        float elapsed = 0;
+        while (elapsed < fadeLength)
         {
-            startTime += Time.deltaTime;
+            elapsed += Time.deltaTime;
             // Alpha falls linearly from the clamped start alpha to zero. With fadeLength 2 and
             // 0.5s elapsed, alpha is 0.75 times it.
-            col.a = Mathf.InverseLerp(fadeLength, 0f, startTime) * alpha;
+            col.a = Mathf.InverseLerp(fadeLength, 0f, elapsed) * alpha;
             GetComponent<GUITexture>().color = col;
             yield return null;
         }

@@ -210,12 +210,12 @@ public class ScriptManager : MonoBehaviour
     void SetDestinations()
     {
         GameObject currentScene = levels[level - 1];
-        foreach (Transform currentEnemyManager in currentScene.transform)
+        foreach (Transform child in currentScene.transform)
         {
             //check destination tag
-            if (currentEnemyManager.tag.Equals("destination"))
+            if (child.tag.Equals("destination"))
             {
-                destinations.Add(currentEnemyManager);
+                destinations.Add(child);
             }            
         }
     }

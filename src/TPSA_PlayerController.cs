@@ -146,11 +146,11 @@ public class TPSA_PlayerController : MonoBehaviour
         }
 
         PTransform = transform;
-        float scaleYVector = PTransform.lossyScale.y;
-        float halfScaleYVector = scaleYVector / 2f;
-        Vector3 abovePlayerVector = new Vector3(0, scaleYVector + 1, 0);
+        float scaleY = PTransform.lossyScale.y;
+        float halfScaleY = scaleY / 2f;
+        Vector3 abovePlayerVector = new Vector3(0, scaleY + 1, 0);
         Vector3 halfAboveVector = new Vector3(0, .5f, 0);
-        Vector3 middleUpVector = new Vector3(0, halfScaleYVector + .5f, 0);
+        Vector3 middleUpVector = new Vector3(0, halfScaleY + .5f, 0);
 
         // Awake computes the same probe points as setPlayerPoints. They are refreshed before every
         // use.
@@ -334,11 +334,11 @@ public class TPSA_PlayerController : MonoBehaviour
     /// </summary>
     private void setPlayerPoints()
     {
-        float scaleYVector = PTransform.lossyScale.y;
-        float halfScaleYVector = scaleYVector / 2f;
-        Vector3 abovePlayerVector = new Vector3(0, scaleYVector + 1, 0);
+        float scaleY = PTransform.lossyScale.y;
+        float halfScaleY = scaleY / 2f;
+        Vector3 abovePlayerVector = new Vector3(0, scaleY + 1, 0);
         Vector3 halfAboveVector = new Vector3(0, .5f, 0);
-        Vector3 middleUpVector = new Vector3(0, halfScaleYVector + .5f, 0);
+        Vector3 middleUpVector = new Vector3(0, halfScaleY + .5f, 0);
 
         pTop = PTransform.position + Vector3.up + abovePlayerVector;
         pMiddle = PTransform.position + Vector3.up + middleUpVector;
@@ -1648,8 +1648,8 @@ public class TPSA_PlayerController : MonoBehaviour
 
         RaycastHit hit;
         float distanceRay = 1.0f;
-        float scaleYVector = PTransform.lossyScale.y;
-        float halfScaleYVector = scaleYVector / 2f;
+        float scaleY = PTransform.lossyScale.y;
+        float halfScaleY = scaleY / 2f;
 
         setPlayerPoints();
 
@@ -1683,7 +1683,7 @@ public class TPSA_PlayerController : MonoBehaviour
                 // Target height is half the player's Y scale minus half the obstacle's, added to
                 // the current Y. With scales 2 and 1 that is position.y + 0.5, and JumpOver then
                 // adds 0.8 for 1.3.
-                jumpHeight = halfScaleYVector - halfHitTransformHeight;
+                jumpHeight = halfScaleY - halfHitTransformHeight;
                 jumpHeight = PTransform.position.y + jumpHeight;
                 jumpType = type;
 

@@ -216,11 +216,11 @@ public class TPSA_WeaponController : MonoBehaviour
         if (HasWeaponSelected())
         {
             int length = Weapons.Length;
-            int nextServerIndex = GetCurrentWeaponIndex() + 1;
+            int nextIndex = GetCurrentWeaponIndex() + 1;
 
             DeactivateSelectedWeapon();
 
-            if (nextServerIndex > length - 1)
+            if (nextIndex > length - 1)
             {
                 DeactivateAllWeapons();
                 return;
@@ -228,7 +228,7 @@ public class TPSA_WeaponController : MonoBehaviour
             else
             {
                 bool foundWeapon = false;
-                for (int i = nextServerIndex; i < length; i++)
+                for (int i = nextIndex; i < length; i++)
                 {
                     if (Weapons[i].HasWeapon)
                     {
@@ -266,15 +266,15 @@ public class TPSA_WeaponController : MonoBehaviour
     {
         if (HasWeaponSelected())
         {
-            int prevServerIndex = GetCurrentWeaponIndex() - 1;
-            print("Previos weapon: number :" + prevServerIndex);
+            int prevIndex = GetCurrentWeaponIndex() - 1;
+            print("Previos weapon: number :" + prevIndex);
 
             DeactivateSelectedWeapon();
 
-            if (prevServerIndex >= 0)
+            if (prevIndex >= 0)
             {
                 bool foundWeapon = false;
-                for (int i = prevServerIndex; i >= 0; i--)
+                for (int i = prevIndex; i >= 0; i--)
                 {
                     if (Weapons[i].HasWeapon)
                     {
@@ -825,7 +825,7 @@ public class TPSA_WeaponController : MonoBehaviour
         // same point and each applies damage.
         for (int i = 0; i < CurrentSelectedWeapon.BulletPerShot; i++)
         {
-            Vector3 reflectPos;
+            Vector3 reflectDir;
 
             Ray ray = new Ray(SHootOrigin.position, SHootOrigin.forward);
 
@@ -834,13 +834,13 @@ public class TPSA_WeaponController : MonoBehaviour
             RaycastHit hit;
             if (Physics.Raycast(ray, out hit, CurrentSelectedWeapon.ShootRange))
             {
-                // reflectPos points from the hit back toward the muzzle, so negating it pushes the
+                // reflectDir points from the hit back toward the muzzle, so negating it pushes the
                 // body away from the shooter with magnitude Power.
-                reflectPos = (-(hit.point - CurrentSelectedWeapon.MuzzleFlashPosition.position)).normalized;
+                reflectDir = (-(hit.point - CurrentSelectedWeapon.MuzzleFlashPosition.position)).normalized;
 
                 if (hit.rigidbody)
                 {
-                    hit.rigidbody.AddForceAtPosition(-CurrentSelectedWeapon.Power * reflectPos, hit.point);
+                    hit.rigidbody.AddForceAtPosition(-CurrentSelectedWeapon.Power * reflectDir, hit.point);
                 }
 
                 Debug.Log(hit.collider.tag + " " + hit.collider.name);
