@@ -73,9 +73,9 @@ public class MyEnemyAI : MonoBehaviour {
 					}
 
 					CurrentHealth -= Damage;
-					// The scale assumes 100 maximum health, so a boss starting at 300 has a scale
+					// The scale is relative to maxhealth (100), so a boss starting at 300 has a scale
 					// of 3.
-					HealthBar.transform.localScale = new Vector3 (1, CurrentHealth/100, 1);
+					HealthBar.transform.localScale = new Vector3 (1, CurrentHealth/maxhealth, 1);
 
 					// Chasing and alerting start only between 10 and 100 health, so a boss above
 					// 100 does neither.
